@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// VERTICAL is 0 and HORISONTAL 1, the same as the other orientation enums.
+/// </summary>
+[Serializable]
+public enum SWITCHER_ORIENTATION
+{
+    VERTICAL,
+    HORISONTAL
+}

@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+[Serializable()]
+public class SimpleDictionary : MonoBehaviour
+{
+	public SimpleDictionary ()
+	{}
+
+	public virtual void  Main ()
+	{}
+}
