@@ -201,7 +201,7 @@ public class AIManager : BaseAIManager
 					BOT_COMPLEXITY_TYPES.HARD_BOT);
 	}
 	
-	public override IEnumerator Start()
+	public IEnumerator Start()
 	{
 		playerTransform = (GameObject.FindWithTag("Player").transform);		
 		

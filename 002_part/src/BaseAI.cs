@@ -48,6 +48,10 @@ public class BaseAI : MonoBehaviour
 	protected AutoWayPoint lastVisitedWayPoint;
 	
 	public int AIState = 0;
+	// AIState values in which the bot has its target in sight: attacking it (1), or walking a
+	// path to a bonus while shooting at it (4).
+	public const int ATTACK_PLAYER_MODE = 1;
+	public const int BEFORE_ATTACK_TRY = 4;
 	
 	public BOT_COMPLEXITY_TYPES BotComplexity;
 	
@@ -1287,7 +1291,7 @@ public class BaseAI : MonoBehaviour
 												}												
 											}
 											
-											checkAngleFlag = checkAngle(targetPosition - this.transform.position, targetDistance);
+											var checkAngleFlag = checkAngle(targetPosition - this.transform.position, targetDistance);
 											if(checkAngleFlag) RotateTowards(targetPosition);
 									
 											// Start shooting if close enough.
@@ -1471,6 +1475,16 @@ public class BaseAI : MonoBehaviour
 		};
 		
 		return isGiveUp;
+	}
+	
+	// Overridden by AI and NetAI; the base bot has no start-up work and no way to look for targets.
+	public virtual void Start() {
+	}
+	
+	public virtual void CanSeeTarget() {
+	}
+	
+	public virtual void Main() {
 	}
 	
 	public virtual void OnDrawGizmos() {

@@ -447,5 +447,49 @@ public class BaseAIManager : MonoBehaviour
 		}
 	}
 	
+	// Overridden by AIManager (offline bots) and NetAIManager (network bots); the base has none.
+	public virtual GameObject InstantiateNewEnemy()
+	{
+		return null;
+	}
+	
+	public virtual Transform findClosestBotTo(Vector3 pos, int teamNumber)
+	{
+		return null;
+	}
+	
+	public virtual Transform findClosestNextBot(Vector3 pos, float radiusForTargeting, Transform currentTarget, bool isCW, int teamNumber)
+	{
+		return null;
+	}
+	
+	public virtual string BotNewName(int botNumber, BOT_COMPLEXITY_TYPES botComplexity)
+	{
+		return null;
+	}
+	
+	public virtual string BotNewName(BOT_COMPLEXITY_TYPES botComplexity)
+	{
+		return null;
+	}
+	
+	public virtual void CommonBotInitialization(GameObject cur, int botNumber)
+	{
+	}
+	
+	public virtual void CommonBotInitialization(GameObject cur)
+	{
+	}
+	
+	public virtual BOT_COMPLEXITY_TYPES GetNextComplexity(int botNumber)
+	{
+		return BOT_COMPLEXITY_TYPES.EASY_BOT;
+	}
+	
+	public virtual IEnumerator CreateBotsInCount(int botsCount, NetworkManager NM, int redBots, int blueBots)
+	{
+		yield break;
+	}
+	
 	public virtual void Main() {}
 }

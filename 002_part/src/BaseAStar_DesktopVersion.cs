@@ -245,10 +245,10 @@ public class BaseAStarAlgorythm : MonoBehaviour
 
         PriorityQueue createdToQueue = new PriorityQueue();
         
-        // Nothing sets the start point's gs here, so the start's fs and its neighbours' costs
-        // depend on whatever gs it kept from an earlier search.
-        RoundPointsManager.roundPointList[startIndex].hs = Vector3.Distance(startPos, destPos);
-        RoundPointsManager.roundPointList[startIndex].fs = RoundPointsManager.roundPointList[startIndex].hs;
+        // Nothing sets the start point's ag here, so the start's af and its neighbours' costs
+        // depend on whatever ag it kept from an earlier search.
+        RoundPointsManager.roundPointList[startIndex].ah = Vector3.Distance(startPos, destPos);
+        RoundPointsManager.roundPointList[startIndex].af = RoundPointsManager.roundPointList[startIndex].ah;
         notVisited[RoundPointsManager.roundPointList[startIndex].ID] = true;
 
         createdToQueue.Heap_Insert(RoundPointsManager.roundPointList[startIndex]);
@@ -279,20 +279,20 @@ public class BaseAStarAlgorythm : MonoBehaviour
                     if (notVisited[nextPoint.ID])
                     {
                         euristicCreateNewPoint = Vector3.Distance(currentEstimatedPoint.transform.position, nextPoint.transform.position);
-                        if (currentEstimatedPoint.gs + euristicCreateNewPoint < nextPoint.gs)
+                        if (currentEstimatedPoint.ag + euristicCreateNewPoint < nextPoint.ag)
                         {
 
                             nextPoint.creator = currentEstimatedPoint;
-                            nextPoint.gs = currentEstimatedPoint.gs + euristicCreateNewPoint;
-                            nextPoint.fs = nextPoint.gs + nextPoint.hs;
+                            nextPoint.ag = currentEstimatedPoint.ag + euristicCreateNewPoint;
+                            nextPoint.af = nextPoint.ag + nextPoint.ah;
                         }
                     }
                     else
                     {
                         nextPoint.creator = currentEstimatedPoint;
-                        nextPoint.gs = currentEstimatedPoint.gs + Vector3.Distance(currentEstimatedPoint.transform.position, nextPoint.transform.position);
-                        nextPoint.hs = Vector3.Distance(nextPoint.transform.position, destPos);
-                        nextPoint.fs = nextPoint.gs + nextPoint.hs;
+                        nextPoint.ag = currentEstimatedPoint.ag + Vector3.Distance(currentEstimatedPoint.transform.position, nextPoint.transform.position);
+                        nextPoint.ah = Vector3.Distance(nextPoint.transform.position, destPos);
+                        nextPoint.af = nextPoint.ag + nextPoint.ah;
                         notVisited[nextPoint.ID] = true;
                         createdToQueue.Heap_Insert(nextPoint);
                         // The search stops as soon as the destination is first queued, not when it

@@ -33,6 +33,11 @@ public class BaseInfoForDomination : MonoBehaviour
 	public BaseAI aiComponent;
 	public int bonusesTakeAfterLastGoToPoint;
 
+	// Each subclass finds its own health system and AI here.
+	public virtual void Awake()
+	{
+	}
+
 	/// <summary>
 	/// isAttacked clears about 4 seconds after the timer starts. The timer is never reset here, so
 	/// later attacks clear faster.

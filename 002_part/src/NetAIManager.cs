@@ -21,7 +21,7 @@ public class NetAIManager : BaseAIManager
 	
 	}
 
-	public override void Start()
+	public void Start()
 	{
 		// Name lists are copied per manager because names are removed as they are handed out.
 		easyNamesArray = new Array((IEnumerable)GamePlayOptions.botsEasyNamesArray);

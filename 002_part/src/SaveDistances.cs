@@ -79,7 +79,7 @@ public class SaveDistances : MonoBehaviour
 		{
 			Matrix[i] = new UnityScript.Lang.Array(Matrix.Length);
 			for(var j=0;j<Matrix.Length;j++)
-				Matrix[i][j] = UnityScript.Lang.UnityBuiltins.parseInt(tempArr[i*Matrix.Length + j]);
+				Matrix[i][j] = (float)UnityScript.Lang.UnityBuiltins.parseInt(tempArr[i*Matrix.Length + j]);
 		}
 	}
 }

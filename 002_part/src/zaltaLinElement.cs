@@ -325,4 +325,34 @@ public class zaltaLinElement : MonoBehaviour {
         for(int i = 0; i < colors.Length; i ++ )colors[i] = color;
         _meshFilter.sharedMesh.colors = colors;
     }
+	
+	// Overridden by the elements that have them; the base element does nothing.
+	public virtual void SetUV(Rect rect) {}
+	public virtual void SetIcon(int number) {}
+	public virtual void SetText(string text) {}
+	public virtual void SetTextRight(string text, object color) {}
+	public virtual string GetText() { return string.Empty; }
+	public virtual float GetCenterX() { return 0; }
+	public virtual void UpdateArrows() {}
+	public virtual void UpdateList() {}
+	public virtual void setWorkingTo(bool flag) {}
+	
+	// The HUD methods of GameElements.
+	public virtual void Reset() {}
+	public virtual void SelectWeapon(int type) {}
+	public virtual void DropWeapon(int weaponType) {}
+	public virtual void SetAmmo(int type, float percent) {}
+	public virtual void SetHealth(int value) {}
+	public virtual void SetArmor(int value) {}
+	public virtual void HideBars() {}
+	public virtual void UnhideBars() {}
+	public virtual void SetRealyLeftBar(int value, float percent) {}
+	public virtual void SetRealyRightBar(int value, float percent) {}
+	public virtual void SetLeftBar(int value, float percent) {}
+	public virtual void SetRightBar(int value, float percent) {}
+	public virtual void SetTime(float value) {}
+	public virtual void SetTime(float value, bool changeColorFlag) {}
+	public virtual void ChangeTeam(int team) {}
+	
+	public virtual void Main() {}
 }

@@ -240,4 +240,46 @@ public class zaltaLinManager : MonoBehaviour
 		return null;
 	}
 
+	// Overridden by the scene managers that have them; the base manager does nothing.
+	public virtual void Click()
+	{
+	}
+
+	public virtual void PauseGame()
+	{
+	}
+
+	public virtual System.Collections.IEnumerator ResumeGame()
+	{
+		yield break;
+	}
+
+	public virtual void RestartCampaignLevel()
+	{
+	}
+
+	public virtual void NextCampaignLevel()
+	{
+	}
+
+	public virtual void LeaveGame()
+	{
+	}
+
+	public virtual void StartGame()
+	{
+	}
+
+	public virtual void ChangeTeam()
+	{
+	}
+
+	public virtual void EndGame(bool isPlayerWon)
+	{
+	}
+
+	public virtual void Main()
+	{
+	}
+
 }
