@@ -154,6 +154,7 @@ namespace UnityEngine
 			loading = true;
 			try { scenes[index].Value(); }
 			finally { loading = false; }
+			Debug.Log("Loaded level " + index + " (" + scenes[index].Key + ")");
 			foreach (GameObject go in sceneObjects.GetRange(first, sceneObjects.Count - first).ToArray())
 				if (go.active && !go.destroyed) Wake(go);
 			if (sendLoaded)
