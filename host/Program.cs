@@ -20,7 +20,6 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		string script = null;
-		Application.dataPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "game.apk");
 		for (int i = 0; i < args.Length; i++)
 		{
 			switch (args[i])
@@ -47,6 +46,7 @@ public static class Program
 			if (lines.TryTake(out line)) { if (!Execute(line)) break; }
 			else Frame();
 		}
+		PlayerLoop.Quit();
 		Environment.Exit(0);
 		return 0;
 	}
@@ -54,6 +54,7 @@ public static class Program
 	/// <summary>Registers the scenes and loads the first, as the player does at its start.</summary>
 	public static void Start()
 	{
+		if (Application.dataPath == "") Application.dataPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "game.apk");
 		Scenes.Register();
 		PlayerLoop.Start();
 	}

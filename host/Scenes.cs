@@ -13,6 +13,7 @@ public static partial class Scenes
 		registered = true;
 		PlayerLoop.AddScene("Splash", Splash);
 		PlayerLoop.AddScene("MainMenu", MainMenu);
+		RegisterLevels();
 	}
 
 	/// <summary>Scene 0: the vendor, publisher and developer images from the package, then the menu.</summary>
