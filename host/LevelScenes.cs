@@ -1,6 +1,6 @@
 // The level scenes: each arena of Scenes.levels in its plainest form, holding what the level's
 // scripts look up (see the names, tags and fields below). Every arena is the same small square:
-// a floor, four walls, a 3x3 grid of round points for the bots' A* with its distance matrix
+// a floor, four walls, a 5x5 grid of round points for the bots' A* with its distance matrix
 // (levels/*.xml, made by the project's own SaveDistances), spawn points and patrol waypoints.
 //
 // The HUD (GUIManagerGame, screen 480x320): the pause button at (240, 16); in the pause menu,
@@ -11,7 +11,8 @@ using UnityEngine;
 public static partial class Scenes
 {
 	static readonly string levelData = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "levels");
-	const float arena = 12;
+	const float arena = 12, spacing = 5;
+	const int columns = 5;
 
 	static void RegisterLevels()
 	{
@@ -67,6 +68,7 @@ public static partial class Scenes
 		AIManager ai = new GameObject("AIManager").AddComponent<AIManager>();
 		ai.enemyPrefabs = new[] { Ball("Bot", "Enemy", "EnemyWeapon", true, bullets) };
 		ai.seeTargetPFInPatrol = ai.seeTargetPFInAttackPlayer = ai.seeTargetPFInSearchPlayer = 1;
+		ai.DominationObject = Domination();
 		new GameObject("RespawnScript").AddComponent<RespawnScript>();
 		new GameObject("PauseManagerScript").AddComponent<PauseManagerScript>().DualJoysticks = joysticks;
 		new GameObject("WeaponsGUI").AddComponent<WeaponsGUI>();
@@ -95,22 +97,22 @@ public static partial class Scenes
 		GameObject points = new GameObject("RoundPointsManager");
 		RoundPointsManager manager = points.AddComponent<RoundPointsManager>();
 		manager.levelName = MatrixName(level);
-		PointScript[] grid = new PointScript[9];
+		PointScript[] grid = new PointScript[columns * columns];
 		for (int i = 0; i < grid.Length; i++)
 		{
 			GameObject point = Child(points, "RoundPoint", false);
 			point.tag = "RoundPoint";
-			point.transform.position = new Vector3((i % 3 - 1) * arena, 0.5f, (i / 3 - 1) * arena);
+			point.transform.position = new Vector3((i % columns - columns / 2) * spacing, 0.5f, (i / columns - columns / 2) * spacing);
 			grid[i] = point.AddComponent<PointScript>();
 			grid[i].ID = i;
 		}
 		for (int i = 0; i < grid.Length; i++)
 		{
 			System.Collections.Generic.List<PointScript> links = new System.Collections.Generic.List<PointScript>();
-			if (i % 3 > 0) links.Add(grid[i - 1]);
-			if (i % 3 < 2) links.Add(grid[i + 1]);
-			if (i >= 3) links.Add(grid[i - 3]);
-			if (i < 6) links.Add(grid[i + 3]);
+			if (i % columns > 0) links.Add(grid[i - 1]);
+			if (i % columns < columns - 1) links.Add(grid[i + 1]);
+			if (i >= columns) links.Add(grid[i - columns]);
+			if (i < grid.Length - columns) links.Add(grid[i + columns]);
 			grid[i].connectedPoints = links.ToArray();
 		}
 		for (int i = 0; i < 8; i++)
@@ -126,6 +128,28 @@ public static partial class Scenes
 			way.transform.position = Quaternion.Euler(0, 90 * i + 45, 0) * new Vector3(0, 0.5f, arena);
 			way.AddComponent<AutoWayPoint>();
 		}
+	}
+
+	/// <summary>DominationManager with three points, each with its control zone; AIManager turns it on in a domination game.</summary>
+	static GameObject Domination()
+	{
+		GameObject domination = new GameObject("Domination");
+		domination.AddComponent<DominationManager>();
+		Material material = new Material { mainTexture = new Texture2D(64, 64) };
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject point = Child(domination, "DominationPoint", false);
+			point.transform.position = new Vector3((i - 1) * 2 * spacing, 0.5f, i == 1 ? -2 * spacing : 0);
+			point.AddComponent<MeshRenderer>().materials = new[] { material, material };
+			DominationPoint dominationPoint = point.AddComponent<DominationPoint>();
+			dominationPoint.pointMaterial = material;
+			GameObject zone = Child(point, "ControlZone", false);
+			zone.AddComponent<SphereCollider>().isTrigger = true;
+			zone.GetComponent<SphereCollider>().radius = 2;
+			zone.AddComponent<DominationControlZone>().dominationPoint = dominationPoint;
+		}
+		domination.SetActiveRecursively(false);
+		return domination;
 	}
 
 	static void Box(string name, Vector3 position, Vector3 size, string tag)

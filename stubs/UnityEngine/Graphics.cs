@@ -68,9 +68,11 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		public Material material = new Material();
-		public Material sharedMaterial { get { return material; } set { material = value; } }
-		public Material[] materials { get { return new[] { material }; } set { if (value.Length > 0) material = value[0]; } }
+		Material[] own = { new Material() };
+		public Material material { get { return own[0]; } set { own[0] = value; } }
+		public Material sharedMaterial { get { return own[0]; } set { own[0] = value; } }
+		/// <summary>A copy of the array of the renderer's own materials, as Unity gives it.</summary>
+		public Material[] materials { get { return (Material[])own.Clone(); } set { own = (Material[])value.Clone(); } }
 	}
 
 	public sealed class MeshRenderer : Renderer { }

@@ -47,7 +47,14 @@ namespace UnityEngine
 			foreach (Object o in PlayerLoop.Live(type)) return o;
 			return null;
 		}
-		public static Object[] FindObjectsOfType(Type type) { return new List<Object>(PlayerLoop.Live(type)).ToArray(); }
+		/// <summary>An array of the type asked for, as Unity's is, so that it can be cast to it.</summary>
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			List<Object> found = new List<Object>(PlayerLoop.Live(type));
+			Object[] result = (Object[])Array.CreateInstance(type, found.Count);
+			found.CopyTo(result);
+			return result;
+		}
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 	}
 
