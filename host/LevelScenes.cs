@@ -64,6 +64,8 @@ public static partial class Scenes
 		balls.bodyPrefabs = new GameObject[10];
 		for (int i = 0; i < balls.bodyPrefabs.Length; i++) balls.bodyPrefabs[i] = Body(null, true);
 		balls.bloodPrefabs = new[] { Blank("blood"), Blank("blood"), Blank("blood"), Blank("blood") };
+		balls.defaultBonusPrafab = Bonuses();
+		if (level.EndsWith("m")) Hazards(bullets[0]);
 
 		AIManager ai = new GameObject("AIManager").AddComponent<AIManager>();
 		ai.enemyPrefabs = new[] { Ball("Bot", "Enemy", "EnemyWeapon", true, bullets) };
@@ -128,6 +130,78 @@ public static partial class Scenes
 			way.transform.position = Quaternion.Euler(0, 90 * i + 45, 0) * new Vector3(0, 0.5f, arena);
 			way.AddComponent<AutoWayPoint>();
 		}
+	}
+
+	/// <summary>The pickups, each with the respawn object named for its type, as one prefab that WarBallManager places.</summary>
+	static GameObject Bonuses()
+	{
+		// type, weapon number, tag of its spawn points, name of its respawn object, grid cell
+		string[,] kinds = {
+			{ "health", "0", "HealthRespawnPoint", "HealthRespawnScript", "6" }, { "armor", "0", "ArmorRespawnPoint", "ArmorRespawnScript", "8" },
+			{ "TommyGun", "2", "TommyGunRespawnPoint", "TommyGunRespawnScript", "16" }, { "TommyGunAmmo", "2", "TommyGunAmmoRespawnPoint", "TommyGunAmmoRespawnScript", "18" },
+			{ "Shortgun", "3", "ShortgunRespawnPoint", "ShotgunRespawnScript", "1" }, { "rocket", "5", "RocketRespawnPoint", "RocketRespawnScript", "3" },
+			{ "acid", "6", "AcidRespawnPoint", "AcidRespawnScript", "21" }, { "gravi", "7", "GraviRespawnPoint", "GraviRespawnScript", "23" },
+			{ "plasma", "8", "PlasmaRespawnPoint", "PlasmaRespawnScript", "5" }, { "quad", "0", "QuadRespawnPoint", "QuadRespawnScript", "9" },
+			{ "taran", "0", "TaranRespawnPoint", "TaranRespawnScript", "15" }, { "invul", "0", "InvulRespawnPoint", "InvulRespawnScript", "19" } };
+		GameObject bonuses = PlayerLoop.Prefab("Bonuses");
+		for (int i = 0; i < kinds.GetLength(0); i++)
+		{
+			int cell = int.Parse(kinds[i, 4]);
+			Vector3 position = new Vector3((cell % columns - columns / 2) * spacing, 0.5f, (cell / columns - columns / 2) * spacing);
+			Pickup(bonuses, kinds[i, 0], int.Parse(kinds[i, 1]), kinds[i, 2]).transform.position = position;
+			BonusRespawnScript respawn = Child(bonuses, kinds[i, 3], true).AddComponent<BonusRespawnScript>();
+			respawn.typeOfBonus = kinds[i, 0];
+			respawn.bonusPrefab = Pickup(null, kinds[i, 0], int.Parse(kinds[i, 1]), kinds[i, 2]);
+		}
+		return bonuses;
+	}
+
+	static GameObject Pickup(GameObject parent, string type, int weapon, string tag)
+	{
+		GameObject pickup = parent != null ? Child(parent, type, true) : PlayerLoop.Prefab(type);
+		pickup.tag = tag;
+		SphereCollider collider = pickup.AddComponent<SphereCollider>();
+		collider.isTrigger = true;
+		collider.radius = 1;
+		Animation animation = pickup.AddComponent<Animation>();
+		animation.AddClip(animation.clip = new AnimationClip { name = "pingPong" }, "pingPong");
+		BonusLogic logic = pickup.AddComponent<BonusLogic>();
+		logic.typeOfBonuses = type;
+		logic.weaponType = weapon;
+		return pickup;
+	}
+
+	/// <summary>The medium arenas' hazards: a big acid pool, a death cube, a tower and a pair of teleports.</summary>
+	static void Hazards(GameObject bullet)
+	{
+		AcidBigScript acid = new GameObject("AcidBig").AddComponent<AcidBigScript>();
+		Transform centre = Child(acid.gameObject, "Centre", false).transform;
+		centre.position = new Vector3(-2 * spacing, 0, 2 * spacing + 3);
+		acid.sphereCenters = new[] { centre };
+		acid.sphereRadiuses = new[] { 2f };
+		GameObject cube = new GameObject("DeathCube");
+		cube.transform.position = new Vector3(2 * spacing, 0.5f, 2 * spacing + 3);
+		cube.AddComponent<BoxCollider>().isTrigger = true;
+		cube.AddComponent<DeathCubeScript>();
+		TowerScript tower = new GameObject("Tower").AddComponent<TowerScript>();
+		tower.transform.position = new Vector3(0, 0.5f, -2 * spacing - 3);
+		tower.bulletPrefab = bullet;
+		tower.shotExplosion = Blank("shotExplosion");
+		tower.shotExplosion.AddComponent<Rigidbody>().useGravity = false;
+		PointScript[] points = GameObject.Find("RoundPointsManager").GetComponentsInChildren<PointScript>();
+		TeleportScript first = Teleport(points[0], points[columns - 1]), second = Teleport(points[columns - 1], points[0]);
+	}
+
+	static TeleportScript Teleport(PointScript at, PointScript to)
+	{
+		GameObject teleport = new GameObject("Teleport") { tag = "Teleport" };
+		teleport.transform.position = at.transform.position + new Vector3(0, 0, -2);
+		teleport.AddComponent<SphereCollider>().isTrigger = true;
+		TeleportScript script = teleport.AddComponent<TeleportScript>();
+		script.timeOfTransfer = 1;
+		script.associatedRoundPoint = at;
+		script.connectedPoint = to;
+		return script;
 	}
 
 	/// <summary>DominationManager with three points, each with its control zone; AIManager turns it on in a domination game.</summary>

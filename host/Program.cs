@@ -94,6 +94,7 @@ public static class Program
 				case "wait": Wait(Number(words[1])); break;
 				case "tap": Drag(Number(words[1]), Number(words[2]), Number(words[1]), Number(words[2])); break;
 				case "drag": Drag(Number(words[1]), Number(words[2]), Number(words[3]), Number(words[4])); break;
+				case "wheel": Input.SetMouse(Input.mousePosition, 0, null, Number(words[1])); Frame(); break;
 				case "key":
 					KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1], true);
 					Input.SetKey(key, true);
@@ -118,7 +119,7 @@ public static class Program
 					if (c == null) throw new ArgumentException(words[1] + " has no " + member[0]);
 					MemberInfo m = c.GetType().GetMember(member[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(x => x is FieldInfo || x is PropertyInfo);
 					if (m == null) throw new ArgumentException(member[0] + " has no " + member[1]);
-					if (words[0] == "get") Print(m is FieldInfo ? ((FieldInfo)m).GetValue(c) : ((PropertyInfo)m).GetValue(c, null));
+					if (words[0] == "get") Print(Member(m is FieldInfo ? ((FieldInfo)m).GetValue(c) : ((PropertyInfo)m).GetValue(c, null), member.Skip(2)));
 					else
 					{
 						Type t = m is FieldInfo ? ((FieldInfo)m).FieldType : ((PropertyInfo)m).PropertyType;

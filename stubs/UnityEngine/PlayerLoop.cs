@@ -35,6 +35,9 @@ namespace UnityEngine
 		/// <summary>Loads the first scene, as the player does at its start.</summary>
 		public static void Start() { Load(0, false); }
 
+		/// <summary>The player's end: OnApplicationQuit to the scene's scripts.</summary>
+		public static void Quit() { SendToAll("OnApplicationQuit", null, false); }
+
 		/// <summary>One frame of dt seconds (unscaled).</summary>
 		public static void Frame(float dt)
 		{

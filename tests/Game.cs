@@ -1,0 +1,39 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// The program as the host runs it, started once for all tests (the engine's state is static), on a
+/// first run: the settings start empty and stay in memory, so the tests never write the settings file.
+/// </summary>
+static class Game
+{
+	static readonly StringWriter text = new StringWriter();
+	static readonly TextWriter log = TextWriter.Synchronized(text);
+
+	/// <summary>Everything the program printed.</summary>
+	public static string Log { get { lock (log) return text.ToString(); } }
+
+	/// <summary>Starts the program when no test did, waits for the menu and goes back to its start menu.</summary>
+	public static void ToStartMenu()
+	{
+		if (Application.loadedLevelName == null)
+		{
+			Console.SetOut(log);
+			PlayerPrefsAM.FromString("");
+			Application.dataPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "game.apk");
+			Program.fast = true;
+			Program.Start();
+		}
+		// The splash loads the menu by itself; a level is left as PauseManagerScript.ExitGame leaves it.
+		if (Application.loadedLevelName != "Splash" && Application.loadedLevelName != "MainMenu") Application.LoadLevel("MainMenu");
+		for (int i = 0; i < 1000 && Application.loadedLevelName != "MainMenu"; i++) Program.Frame();
+		// Back leads at most two menus up; on the start menu the tap falls on nothing.
+		Tap("55 30", "55 30");
+	}
+
+	public static void Tap(params string[] points)
+	{
+		foreach (string point in points) Program.Execute("tap " + point);
+	}
+}
