@@ -227,6 +227,7 @@ namespace UnityEngine
 		public Transform transform { get { return owner.transform; } }
 		public string tag { get { return owner.tag; } set { owner.tag = value; } }
 		public new string name { get { return owner.name; } set { owner.name = value; } }
+		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 		public Rigidbody rigidbody { get { return owner.rigidbody; } }
 		public Collider collider { get { return owner.collider; } }
 		public Renderer renderer { get { return owner.renderer; } }
@@ -471,7 +472,7 @@ namespace UnityEngine
 			position = point + q * (position - point);
 			rotation = q * rotation;
 		}
-		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
+		public void LookAt(Transform target) { if (target) LookAt(target.position, Vector3.up); }
 		public void LookAt(Vector3 target) { LookAt(target, Vector3.up); }
 		public void LookAt(Vector3 target, Vector3 up) { rotation = Quaternion.LookRotation(target - position, up); }
 	}
