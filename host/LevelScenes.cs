@@ -3,7 +3,8 @@
 // a floor, four walls, a 5x5 grid of round points for the bots' A* with its distance matrix
 // (levels/*.xml, made by the project's own SaveDistances), spawn points and patrol waypoints.
 //
-// The HUD (GUIManagerGame, screen 480x320): the pause button at (240, 16); in the pause menu,
+// The HUD (GUIManagerGame, screen 480x320): the move pad around (60, 60), the aim pad around
+// (W - 60, 60) (a tap fires); the pause button at (240, 16); in the pause menu,
 // RESUME at (240, 160) and LEAVE at (240, 110); on the end screen, LEAVE at (240, 110).
 using System.IO;
 using UnityEngine;
@@ -49,10 +50,9 @@ public static partial class Scenes
 		ball.transform.Find("Body").name = "BodyTemp";
 		ball.GetComponent<BallHealthSystem>().healthControls = new GameObject("HealthControls").AddComponent<HealthControls>();
 		GameObject joysticks = new GameObject("DualJoysticks");
-		JoystickMove move = Child(joysticks, "JoystickMove", false).AddComponent<JoystickMove>();
-		move.gameObject.AddComponent<GUITexture>().pixelInset = new Rect(40, 40, 120, 120);
-		JoystickRotate1 rotate = Child(joysticks, "JoystickRotate1", false).AddComponent<JoystickRotate1>();
-		rotate.gameObject.AddComponent<GUITexture>().pixelInset = new Rect(Screen.width - 160, 40, 120, 120);
+		// The pads' insets are given for the large screen; the joysticks scale them down by iPhoneMul.
+		JoystickMove move = Pad(joysticks, "JoystickMove", new Rect(60, 60, 120, 120)).AddComponent<JoystickMove>();
+		JoystickRotate1 rotate = Pad(joysticks, "JoystickRotate1", new Rect(2 * Screen.width - 180, 60, 120, 120)).AddComponent<JoystickRotate1>();
 		rotate.playerWeapon = ball.transform.Find("Weapon").GetComponent<WeaponScript>();
 		rotate.warBall = ball.transform;
 		GameObject player = new GameObject("Player");
@@ -310,6 +310,15 @@ public static partial class Scenes
 		blank.AddComponent<AudioSource>().clip = new AudioClip { name = name, length = 0.1f };
 		blank.AddComponent<DestroySoundObject>();
 		return blank;
+	}
+
+	/// <summary>A touch pad: a GUITexture of its pixel inset alone (scale 0, as Unity's pixel-sized GUI textures are).</summary>
+	static GameObject Pad(GameObject parent, string name, Rect inset)
+	{
+		GameObject pad = Child(parent, name, false);
+		pad.transform.localScale = new Vector3(0, 0, 1);
+		pad.AddComponent<GUITexture>().pixelInset = inset;
+		return pad;
 	}
 
 	static GameObject Child(GameObject parent, string name, bool prefab)

@@ -36,4 +36,17 @@ static class Game
 	{
 		foreach (string point in points) Program.Execute("tap " + point);
 	}
+
+	/// <summary>Starts a quick game from wherever the program is (the menu and every level carry a GameManager) and waits out the countdown.</summary>
+	public static void StartMatch(string arguments)
+	{
+		if (Application.loadedLevelName == null) ToStartMenu();
+		int loads = Count("Loaded level");
+		Program.Execute("call GameManager.StartQuickGame " + arguments);
+		for (int i = 0; i < 100 && Count("Loaded level") == loads; i++) Program.Frame();
+		Program.Wait(4);
+	}
+
+	/// <summary>How often the program printed the text.</summary>
+	public static int Count(string text) { return (Log.Length - Log.Replace(text, "").Length) / text.Length; }
 }

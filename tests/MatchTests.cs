@@ -5,31 +5,19 @@ using Xunit;
 /// <summary>A quick deathmatch against bots, started as the menu starts it, through the host's level scenes.</summary>
 public class MatchTests
 {
-	/// <summary>Starts a quick game from wherever the program is (the menu and every level carry a GameManager) and waits out the countdown.</summary>
-	static void Start(string arguments)
-	{
-		if (Application.loadedLevelName == null) Game.ToStartMenu();
-		int loads = Count("Loaded level");
-		Program.Execute("call GameManager.StartQuickGame " + arguments);
-		for (int i = 0; i < 100 && Count("Loaded level") == loads; i++) Program.Frame();
-		Program.Wait(4);
-	}
-
-	static int Count(string text) { return (Game.Log.Length - Game.Log.Replace(text, "").Length) / text.Length; }
-
 	static BallHealthSystem[] Bots() { return GameObject.FindGameObjectsWithTag("Enemy").Select(b => b.GetComponent<BallHealthSystem>()).ToArray(); }
 
 	[Fact]
 	public void DeathmatchPlaysToTheEndScreen()
 	{
-		Start("0 0 3 EASY_BOT 3 120");
+		Game.StartMatch("0 0 3 EASY_BOT 3 120");
 		Assert.Equal("level_01_nik", Application.loadedLevelName);
 		string[] players = GameSingleton.GetPlayers();
 		Assert.Equal(GUIManagerMainScene.GetPlayerName(), players[0]);
 		Assert.Equal(3, players.Skip(1).Intersect(GamePlayOptions.botsEasyNamesArray).Count());
-		int ends = Count("In FSS EndGame()");
-		for (int i = 0; i < 125 && Count("In FSS EndGame()") == ends; i++) Program.Wait(1);
-		Assert.True(GameSingleton.GetFrags().Max() >= 3 || Count("TimeExpired()") > 0);
+		int ends = Game.Count("In FSS EndGame()");
+		for (int i = 0; i < 125 && Game.Count("In FSS EndGame()") == ends; i++) Program.Wait(1);
+		Assert.True(GameSingleton.GetFrags().Max() >= 3 || Game.Count("TimeExpired()") > 0);
 		Assert.True(GameObject.Find("DeathMenu").active);
 		Assert.StartsWith(" 1. ", ((zaltaLinLabel)Object.FindObjectsOfType(typeof(zaltaLinLabel)).First(l => ((zaltaLinLabel)l).elementID == 52)).GetText());
 	}
@@ -45,7 +33,7 @@ public class MatchTests
 	[Fact]
 	public void ArmourTakesDamageFirstAndHarderBotsAbsorbIt()
 	{
-		Start("0 1 2 MEDIUM_BOT 50 0");
+		Game.StartMatch("0 1 2 MEDIUM_BOT 50 0");
 		BallHealthSystem bot = Bots()[0];
 		bot.healthPoints = 100;
 		bot.ammoPoints = 10;
@@ -59,14 +47,14 @@ public class MatchTests
 	[Fact]
 	public void ATieAtTheFragLimitIsNoWin()
 	{
-		Start("0 1 2 EASY_BOT 5 0");
+		Game.StartMatch("0 1 2 EASY_BOT 5 0");
 		GameObject.FindWithTag("Player").GetComponent<BallHealthSystem>().fragCount = 5;
 		Bots()[0].fragCount = 5;
 		((FragsSystemScript)Object.FindObjectOfType(typeof(FragsSystemScript))).updateFragGUI = true;
 		Program.Wait(1.5f);
 		Assert.EndsWith("In EndGame isPlayerWon = False", Game.Log.Split('\n').Last(l => l.Contains("isPlayerWon")).Trim());
 
-		Start("0 1 2 EASY_BOT 5 0");
+		Game.StartMatch("0 1 2 EASY_BOT 5 0");
 		GameObject.FindWithTag("Player").GetComponent<BallHealthSystem>().fragCount = 5;
 		((FragsSystemScript)Object.FindObjectOfType(typeof(FragsSystemScript))).updateFragGUI = true;
 		Program.Wait(1.5f);

@@ -1,0 +1,97 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>What the player does inside a level: the pads, the pickups, the weapons, the hazards and respawn.</summary>
+public class PlayTests
+{
+	static GameObject Player() { return GameObject.FindWithTag("Player"); }
+	static BallHealthSystem Health(GameObject ball) { return ball.GetComponent<BallHealthSystem>(); }
+	static WeaponScript Weapon(GameObject ball) { return ball.transform.Find("Weapon").GetComponent<WeaponScript>(); }
+
+	[Fact]
+	public void ThePlayerMovesPicksUpShootsKillsAndTheBotComesBack()
+	{
+		Game.StartMatch("0 1 1 EASY_BOT 50 0");
+		GameObject ball = Player();
+		ball.transform.position = new Vector3(0, 0.5f, 0);
+		Program.Execute("drag 60 60 100 60");
+		Assert.True(ball.transform.position.x > 0.2f);
+
+		Health(ball).healthPoints = 50;
+		ball.transform.position = GameObject.FindWithTag("HealthRespawnPoint").transform.position;
+		Program.Wait(0.1f);
+		Assert.Equal(50 + GamePlayOptions.HealthAmount, Health(ball).healthPoints);
+		Assert.Null(GameObject.FindWithTag("HealthRespawnPoint"));
+
+		int shots = Object.FindObjectsOfType(typeof(CleanUp)).Length;
+		Program.Execute("tap 420 60");
+		Assert.True(Object.FindObjectsOfType(typeof(CleanUp)).Length > shots);
+
+		GameObject bot = GameObject.FindWithTag("Enemy");
+		Health(bot).healthPoints = 1;
+		Health(bot).ammoPoints = 0;
+		Health(bot).ApplyDamage(10, ball);
+		Program.Frame();
+		Assert.Equal(1, Health(ball).fragCount);
+		Assert.False(Health(bot).bodyObject.active);
+		Program.Wait(GamePlayOptions.RespawnTimeForBalls + 0.5f);
+		Assert.True(Health(bot).bodyObject.active);
+		Assert.True(Health(bot).healthPoints > 0);
+	}
+
+	[Fact]
+	public void WeaponsSwitchOnlyToOwnedOnesAndAmmoStopsAtItsMaximum()
+	{
+		Game.StartMatch("0 1 1 EASY_BOT 50 0");
+		WeaponScript weapon = Weapon(Player());
+		Assert.Equal(1, weapon.weaponType);
+		Program.Execute("key RightArrow");
+		Assert.Equal(1, weapon.weaponType);
+		weapon.setHavingWeaponOfType(3);
+		Assert.Equal(3, weapon.weaponType);
+		Program.Execute("key RightArrow");
+		Assert.Equal(1, weapon.weaponType);
+		Program.Execute("key RightArrow");
+		Assert.Equal(3, weapon.weaponType);
+		weapon.addAmmoToWeaponOfType(100000, 3);
+		Assert.True(weapon.isAmmoMaximumForType(3));
+		Assert.Equal(GamePlayOptions.WeaponsAmmoMax[2], weapon.weaponsAmmo[2]);
+	}
+
+	[Fact]
+	public void PickupsStayWhenTheBallIsFullAndComeBackAfterTheirTime()
+	{
+		Game.StartMatch("0 1 1 EASY_BOT 50 0");
+		GameObject ball = Player();
+		Health(ball).healthPoints = 100;
+		GameObject pickup = GameObject.FindWithTag("HealthRespawnPoint");
+		ball.transform.position = pickup.transform.position;
+		Program.Wait(0.1f);
+		Assert.True(pickup);
+		Health(ball).healthPoints = 40;
+		ball.transform.position += new Vector3(0, 0, 3);
+		Program.Wait(0.1f);
+		ball.transform.position = pickup.transform.position;
+		Program.Wait(0.1f);
+		Assert.False(pickup);
+		Program.Wait(GamePlayOptions.RespawnTimeForHealth + 0.5f);
+		Assert.NotNull(GameObject.FindWithTag("HealthRespawnPoint"));
+	}
+
+	[Fact]
+	public void AcidHurtsBySecondAndTheDeathCubeKills()
+	{
+		Game.StartMatch("0 4 1 EASY_BOT 50 0");
+		GameObject ball = Player();
+		Health(ball).ammoPoints = 50;
+		ball.transform.position = GameObject.Find("AcidBig").GetComponent<AcidBigScript>().sphereCenters[0].position + new Vector3(0, 0.5f, 0);
+		Program.Wait(1);
+		Assert.Equal(50, Health(ball).ammoPoints);
+		Assert.InRange(Health(ball).healthPoints, 100 - 21, 100 - 19);
+		ball.transform.position = GameObject.Find("DeathCube").transform.position;
+		Program.Wait(0.1f);
+		Assert.False(Health(ball).bodyObject.active);
+		Assert.Contains("WhoKilledMe = ", Game.Log.Split('\n').Last(l => l.Contains("WhoKilledMe")));
+	}
+}
