@@ -4,8 +4,11 @@
 // (levels/*.xml, made by the project's own SaveDistances), spawn points and patrol waypoints.
 //
 // The HUD (GUIManagerGame, screen 480x320): the move pad around (60, 60), the aim pad around
-// (W - 60, 60) (a tap fires); the pause button at (240, 16); in the pause menu,
-// RESUME at (240, 160) and LEAVE at (240, 110); on the end screen, LEAVE at (240, 110).
+// (W - 60, 60) (a tap fires); the pause button at (240, 16); in the pause menu, RESUME at
+// (240, 160) and LEAVE at (240, 110); on the end screen, NEXT or RESTART (campaign) at (240, 160)
+// and LEAVE at (240, 110); in the campaign's hints, NEXT at (340, 70), PREV at (140, 70) and
+// RESUME at (240, 110). The label texts read with `get HintCaption zaltaLinLabel._text`, and
+// likewise HintContent, DeathNames, DeathFrags, RedNames, BlueNames, RedPoints, BluePoints.
 using System.IO;
 using UnityEngine;
 
@@ -351,25 +354,25 @@ public static partial class Scenes
 		{
 			GameObject column = Container(team, "Column", -1, new Rect(0, 0, 0, 0));
 			GameObject panel = Container(column, "Panel", -1, new Rect(-220 + 220 * side, -200, 200, 300));
-			Element<zaltaLinLabel>(panel, "Names", 50 + side, new Rect(0, 40, 160, 200));
-			Element<zaltaLinLabel>(panel, "Points", 54 + side, new Rect(0, 0, 160, 40));
+			Element<zaltaLinLabel>(panel, side == 0 ? "RedNames" : "BlueNames", 50 + side, new Rect(0, 40, 160, 200));
+			Element<zaltaLinLabel>(panel, side == 0 ? "RedPoints" : "BluePoints", 54 + side, new Rect(0, 0, 160, 40));
 		}
-		Element<zaltaLinPictire>(team, "Caption", 57, new Rect(-256, -300, 512, 96));
+		Element<zaltaLinPictire>(team, "TeamCaption", 57, new Rect(-256, -300, 512, 96));
 
 		GameObject death = Container(root, "DeathMenu", 2, new Rect(0, 0, 0, 0));
 		foreach (int id in new[] { 32, 33, 35, 37 }) EndPanel(death, id);
-		Element<zaltaLinLabel>(death, "Names", 52, new Rect(-300, -200, 300, 200));
-		Element<zaltaLinLabel>(death, "Frags", 53, new Rect(100, -200, 100, 200));
-		Element<zaltaLinPictire>(death, "Caption", 56, new Rect(-256, -300, 512, 96));
+		Element<zaltaLinLabel>(death, "DeathNames", 52, new Rect(-300, -200, 300, 200));
+		Element<zaltaLinLabel>(death, "DeathFrags", 53, new Rect(100, -200, 100, 200));
+		Element<zaltaLinPictire>(death, "DeathCaption", 56, new Rect(-256, -300, 512, 96));
 
 		GameObject hint = Container(root, "HintMenu", 3, new Rect(0, 0, 0, 0));
-		Element<zaltaLinLabel>(hint, "Caption", 60, new Rect(-200, -250, 400, 40));
-		Element<zaltaLinHintIcon>(hint, "Icon", 61, new Rect(-300, -250, 96, 96)).pictureRect = new Rect(0, 0, 96, 96);
+		Element<zaltaLinLabel>(hint, "HintCaption", 60, new Rect(-200, -250, 400, 40));
+		Element<zaltaLinHintIcon>(hint, "HintIcon", 61, new Rect(-300, -250, 96, 96)).pictureRect = new Rect(0, 0, 96, 96);
 		Element<zaltaLinButtonColor>(hint, "NextHint", 62, new Rect(150, 150, 100, 60));
 		Element<zaltaLinButtonColor>(hint, "PrevHint", 63, new Rect(-250, 150, 100, 60));
-		Element<zaltaLinLabel>(hint, "Content", 64, new Rect(-200, -200, 400, 300));
-		Element<zaltaLinPictire>(hint, "Header", 666, new Rect(-133, -300, 266, 44));
-		Element<zaltaLinButton>(hint, "Resume", 20, new Rect(-100, 60, 200, 80));
+		Element<zaltaLinLabel>(hint, "HintContent", 64, new Rect(-200, -200, 400, 300));
+		Element<zaltaLinPictire>(hint, "HintHeader", 666, new Rect(-133, -300, 266, 44));
+		Element<zaltaLinButton>(hint, "HintResume", 20, new Rect(-100, 60, 200, 80));
 
 		GameObject complete = Container(root, "CompleteMenu", 4, new Rect(0, 0, 0, 0));
 		Element<zaltaLinButton>(complete, "Leave", 21, new Rect(-100, 60, 200, 80));

@@ -93,7 +93,7 @@ public static class Program
 				case "quit": return false;
 				case "wait": Wait(Number(words[1])); break;
 				case "tap": Drag(Number(words[1]), Number(words[2]), Number(words[1]), Number(words[2])); break;
-				case "drag": Drag(Number(words[1]), Number(words[2]), Number(words[3]), Number(words[4])); break;
+				case "drag": Drag(Number(words[1]), Number(words[2]), Number(words[3]), Number(words[4]), words.Length > 5 && words[5] == "hold"); break;
 				case "wheel": Input.SetMouse(Input.mousePosition, 0, null, Number(words[1])); Frame(); break;
 				case "key":
 					KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1], true);
@@ -115,7 +115,7 @@ public static class Program
 				case "set": case "get":
 					GameObject go = Find(words[1]);
 					string[] member = words[2].Split('.');
-					Component c = go.GetComponent(FindType(member[0]) ?? typeof(void));
+					object c = member[0] == "GameObject" ? go : (object)go.GetComponent(FindType(member[0]) ?? typeof(void));
 					if (c == null) throw new ArgumentException(words[1] + " has no " + member[0]);
 					MemberInfo m = c.GetType().GetMember(member[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(x => x is FieldInfo || x is PropertyInfo);
 					if (m == null) throw new ArgumentException(member[0] + " has no " + member[1]);
@@ -141,9 +141,19 @@ public static class Program
 		return true;
 	}
 
-	/// <summary>A finger down at the first point, moved to the second over a few frames, and up.</summary>
-	static void Drag(float x1, float y1, float x2, float y2)
+	/// <summary>Where a `drag ... hold` left its finger down, until the next tap or drag lifts it.</summary>
+	static Vector2? held;
+
+	/// <summary>A finger down at the first point, moved to the second over a few frames, and up (or held there).</summary>
+	static void Drag(float x1, float y1, float x2, float y2, bool hold = false)
 	{
+		if (held != null)
+		{
+			Input.SetTouches(TouchAt(held.Value.x, held.Value.y, TouchPhase.Ended, Vector2.zero));
+			Input.SetMouse(held.Value, 0, false, 0);
+			held = null;
+			Frame();
+		}
 		Input.SetTouches(TouchAt(x1, y1, TouchPhase.Began, Vector2.zero));
 		Input.SetMouse(new Vector3(x1, y1), 0, true, 0);
 		Frame();
@@ -156,6 +166,7 @@ public static class Program
 			Input.SetMouse(to, 0, null, 0);
 			Frame();
 		}
+		if (hold) { held = new Vector2(x2, y2); return; }
 		Input.SetTouches(TouchAt(x2, y2, TouchPhase.Ended, Vector2.zero));
 		Input.SetMouse(new Vector3(x2, y2), 0, false, 0);
 		Frame();
@@ -177,6 +188,13 @@ public static class Program
 		if (type == null) throw new ArgumentException("no type " + target.Substring(0, dot));
 		MethodInfo method = type.GetMethods(BindingFlags.Static | BindingFlags.Public)
 			.FirstOrDefault(m => m.Name == target.Substring(dot + 1) && m.GetParameters().Length == args.Length);
+		// A public static field: read, or set and read back (the host's settings, as Input.acceleration).
+		FieldInfo field = type.GetField(target.Substring(dot + 1), BindingFlags.Static | BindingFlags.Public);
+		if (method == null && field != null && args.Length < 2)
+		{
+			if (args.Length == 1) field.SetValue(null, Convert(args[0], field.FieldType));
+			return field.GetValue(null);
+		}
 		if (method == null) throw new ArgumentException("no static " + target + " with " + args.Length + " arguments");
 		ParameterInfo[] ps = method.GetParameters();
 		return method.Invoke(null, ps.Select((p, i) => Convert(args[i], p.ParameterType)).ToArray());
@@ -193,9 +211,42 @@ public static class Program
 			if (type == typeof(Vector2)) return new Vector2(v[0], v[1]);
 			return new Vector3(v[0], v[1], v.Length > 2 ? v[2] : 0);
 		}
+		if (type == typeof(Color)) { float[] c = text.Split(',').Select(Number).ToArray(); return new Color(c[0], c[1], c[2], c.Length > 3 ? c[3] : 1); }
+		if (type.IsArray)
+		{
+			// Items by commas, or by semicolons when an item is a list too (MenuContainer's rows); an empty item is null.
+			Type item = type.GetElementType();
+			string[] items = text.Split(item.IsArray || Only(item) != null ? ';' : ',');
+			Array array = Array.CreateInstance(item, text.Length == 0 ? 0 : items.Length);
+			for (int i = 0; i < array.Length; i++) if (items[i].Length > 0) array.SetValue(Convert(items[i], item), i);
+			return array;
+		}
+		// An inspector class of one field (MenuContainer's Row) is given as that field.
+		FieldInfo only = Only(type);
+		if (only != null) { object value = Activator.CreateInstance(type); only.SetValue(value, Convert(text, only.FieldType)); return value; }
+		// A material: the one of the named object's renderer.
+		if (type == typeof(Material)) return Find(text).renderer.sharedMaterial;
 		if (type == typeof(GameObject)) return Find(text);
 		if (typeof(Component).IsAssignableFrom(type)) return Find(text).GetComponent(type);
 		return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+	}
+
+	static FieldInfo Only(Type type)
+	{
+		FieldInfo[] fields = type.IsClass && type.IsSerializable && type != typeof(string) && !typeof(UnityEngine.Object).IsAssignableFrom(type) ? type.GetFields() : new FieldInfo[0];
+		return fields.Length == 1 ? fields[0] : null;
+	}
+
+	/// <summary>The value of a path of fields or properties under value (get OBJECT Component.field.field...).</summary>
+	static object Member(object value, IEnumerable names)
+	{
+		foreach (string name in names)
+		{
+			MemberInfo m = value.GetType().GetMember(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(x => x is FieldInfo || x is PropertyInfo);
+			if (m == null) throw new ArgumentException(value.GetType().Name + " has no " + name);
+			value = m is FieldInfo ? ((FieldInfo)m).GetValue(value) : ((PropertyInfo)m).GetValue(value, null);
+		}
+		return value;
 	}
 
 	static void Print(object value)

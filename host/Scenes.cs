@@ -28,6 +28,8 @@ public static partial class Scenes
 	/// <summary>The arenas, in the order of UpdateJoinList._levelList; each also loads as its "NET" twin.</summary>
 	public static readonly string[] levels = { "level_01_nik", "level_02s", "level_03s", "level_04s", "level_01m", "level_02m", "level_03m", "level_04m", "level_05m" };
 	public const int maxPlayers = 8;
+	/// <summary>The campaign's bots, named as the seeded score tables name them.</summary>
+	static readonly string[] campaignBots = { "Newbie", "Rookie", "Imp", "Dummy" };
 
 	/// <summary>The GameManager with its level lists, as the menus and the levels carry it.</summary>
 	static GameManager AddGameManager()
@@ -48,6 +50,7 @@ public static partial class Scenes
 			item.isCampaignView = true;
 			item.campaignLevelNumber = i;
 			item.easyBotsInLevel = 1 + i / 8;
+			item.botsNames = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Take(campaignBots, item.easyBotsInLevel));
 			item.FragsAmount = 3 + i / 8;
 			item.TimeAmount = 300;
 			manager.campaignLevels[i] = item;

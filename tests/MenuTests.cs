@@ -40,6 +40,9 @@ public class MenuTests
 	public void ScoresSwitchBetweenTheSeededTables()
 	{
 		Game.ToStartMenu();
+		// A first run: the tables as DatabaseInterface seeds them, whatever other tests played.
+		PlayerPrefsAM.FromString("");
+		GamePlayOptions.database = new DatabaseInterface();
 		Game.Tap("240 130", "160 290");
 		zaltaLinScoreList list = (zaltaLinScoreList)Object.FindObjectOfType(typeof(zaltaLinScoreList));
 		Assert.Equal(ScoreType.Campaign, GUIManagerMainScene.GetScoreType());

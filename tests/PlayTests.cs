@@ -83,7 +83,11 @@ public class PlayTests
 	public void AcidHurtsBySecondAndTheDeathCubeKills()
 	{
 		Game.StartMatch("0 4 1 EASY_BOT 50 0");
+		GameObject.FindWithTag("Enemy").SetActiveRecursively(false);
+		// The shots the bot has fired are gone by then.
+		Program.Wait(2);
 		GameObject ball = Player();
+		Health(ball).healthPoints = 100;
 		Health(ball).ammoPoints = 50;
 		ball.transform.position = GameObject.Find("AcidBig").GetComponent<AcidBigScript>().sphereCenters[0].position + new Vector3(0, 0.5f, 0);
 		Program.Wait(1);

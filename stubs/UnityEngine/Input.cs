@@ -77,6 +77,8 @@ namespace UnityEngine
 		{
 			if (pressed && held.Add(key)) down.Add(key);
 			if (!pressed && held.Remove(key)) up.Add(key);
+			// OnGUI sees the change as a key event.
+			if (pressed ? down.Contains(key) : up.Contains(key)) GUI.pending.Enqueue(new Event { type = pressed ? EventType.KeyDown : EventType.KeyUp, keyCode = key });
 		}
 		/// <summary>Host: the mouse's position, buttons and wheel for the coming frame.</summary>
 		public static void SetMouse(Vector3 position, int button, bool? pressed, float scroll)

@@ -210,9 +210,11 @@ namespace UnityEngine
 					if (a.collider.gameObject == b.collider.gameObject || (a.body != null && a.body == b.body)) continue;
 					if (a.body == null && b.body == null && !(a.collider is CharacterController) && !(b.collider is CharacterController)) continue;
 					bool trigger = a.collider.isTrigger || b.collider.isTrigger;
-					if (!trigger && (a.body == null || a.body.isKinematic) && (b.body == null || b.body.isKinematic)) continue;
+					// A controller's touch of what it moved into (Move leaves it at the surface) is a contact, body or not.
+					bool controller = a.collider is CharacterController || b.collider is CharacterController;
+					if (!trigger && !controller && (a.body == null || a.body.isKinematic) && (b.body == null || b.body.isKinematic)) continue;
 					Vector3 normal, point;
-					if (!a.Near(b) || Penetration(a, b, out normal, out point) <= 1e-4f) continue;
+					if (!a.Near(b) || Penetration(a, b, out normal, out point) <= (controller ? -1e-3f : 1e-4f)) continue;
 					now[new Pair { a = a.collider, b = b.collider }] = trigger;
 				}
 
