@@ -226,76 +226,40 @@ namespace Boo.Lang.Runtime
 				case "op_GreaterThanOrEqual":
 					return CompareNumbers(lhs, rhs) >= 0;
 			}
+			// Floating types compute in double and integers in long, then the result takes the
+			// common type (single + single gives the single that float arithmetic gives).
 			switch (CommonType(lhs, rhs))
 			{
-				case TypeCode.Double:
-				{
-					double a = ToDouble(lhs), b = ToDouble(rhs);
-					switch (operatorName)
-					{
-						case "op_Addition": return a + b;
-						case "op_Subtraction": return a - b;
-						case "op_Multiply": return a * b;
-						case "op_Division": return a / b;
-						case "op_Modulus": return a % b;
-					}
-					break;
-				}
-				case TypeCode.Single:
-				{
-					float a = (float)ToDouble(lhs), b = (float)ToDouble(rhs);
-					switch (operatorName)
-					{
-						case "op_Addition": return a + b;
-						case "op_Subtraction": return a - b;
-						case "op_Multiply": return a * b;
-						case "op_Division": return a / b;
-						case "op_Modulus": return a % b;
-					}
-					break;
-				}
-				case TypeCode.Decimal:
-				{
-					decimal a = Convert.ToDecimal(lhs, CultureInfo.InvariantCulture);
-					decimal b = Convert.ToDecimal(rhs, CultureInfo.InvariantCulture);
-					switch (operatorName)
-					{
-						case "op_Addition": return a + b;
-						case "op_Subtraction": return a - b;
-						case "op_Multiply": return a * b;
-						case "op_Division": return a / b;
-						case "op_Modulus": return a % b;
-					}
-					break;
-				}
-				case TypeCode.Int64:
-				{
-					long a = Convert.ToInt64(lhs, CultureInfo.InvariantCulture);
-					long b = Convert.ToInt64(rhs, CultureInfo.InvariantCulture);
-					switch (operatorName)
-					{
-						case "op_Addition": return a + b;
-						case "op_Subtraction": return a - b;
-						case "op_Multiply": return a * b;
-						case "op_Division": return a / b;
-						case "op_Modulus": return a % b;
-					}
-					break;
-				}
-				default:
-				{
-					int a = Convert.ToInt32(lhs, CultureInfo.InvariantCulture);
-					int b = Convert.ToInt32(rhs, CultureInfo.InvariantCulture);
-					switch (operatorName)
-					{
-						case "op_Addition": return a + b;
-						case "op_Subtraction": return a - b;
-						case "op_Multiply": return a * b;
-						case "op_Division": return a / b;
-						case "op_Modulus": return a % b;
-					}
-					break;
-				}
+				case TypeCode.Double: return Apply(operatorName, ToDouble(lhs), ToDouble(rhs));
+				case TypeCode.Single: return (float)Apply(operatorName, ToDouble(lhs), ToDouble(rhs));
+				case TypeCode.Decimal: return (decimal)Apply(operatorName, ToDouble(lhs), ToDouble(rhs));
+				case TypeCode.Int64: return Apply(operatorName, Convert.ToInt64(lhs, CultureInfo.InvariantCulture), Convert.ToInt64(rhs, CultureInfo.InvariantCulture));
+				default: return (int)Apply(operatorName, Convert.ToInt64(lhs, CultureInfo.InvariantCulture), Convert.ToInt64(rhs, CultureInfo.InvariantCulture));
+			}
+		}
+
+		private static double Apply(string operatorName, double a, double b)
+		{
+			switch (operatorName)
+			{
+				case "op_Addition": return a + b;
+				case "op_Subtraction": return a - b;
+				case "op_Multiply": return a * b;
+				case "op_Division": return a / b;
+				case "op_Modulus": return a % b;
+			}
+			throw new InvalidOperationException(string.Format("Operator {0} is not defined for numbers.", operatorName));
+		}
+
+		private static long Apply(string operatorName, long a, long b)
+		{
+			switch (operatorName)
+			{
+				case "op_Addition": return a + b;
+				case "op_Subtraction": return a - b;
+				case "op_Multiply": return a * b;
+				case "op_Division": return a / b;
+				case "op_Modulus": return a % b;
 			}
 			throw new InvalidOperationException(string.Format("Operator {0} is not defined for numbers.", operatorName));
 		}
