@@ -117,11 +117,10 @@ public static class Program
 					string[] member = words[2].Split('.');
 					object c = member[0] == "GameObject" ? go : (object)go.GetComponent(FindType(member[0]) ?? typeof(void));
 					if (c == null) throw new ArgumentException(words[1] + " has no " + member[0]);
-					MemberInfo m = c.GetType().GetMember(member[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(x => x is FieldInfo || x is PropertyInfo);
-					if (m == null) throw new ArgumentException(member[0] + " has no " + member[1]);
-					if (words[0] == "get") Print(Member(m is FieldInfo ? ((FieldInfo)m).GetValue(c) : ((PropertyInfo)m).GetValue(c, null), member.Skip(2)));
+					if (words[0] == "get") Print(Member(c, member.Skip(1)));
 					else
 					{
+						MemberInfo m = Field(c, member[1]);
 						Type t = m is FieldInfo ? ((FieldInfo)m).FieldType : ((PropertyInfo)m).PropertyType;
 						object value = Convert(string.Join(" ", words.Skip(3)), t);
 						if (m is FieldInfo) ((FieldInfo)m).SetValue(c, value); else ((PropertyInfo)m).SetValue(c, value, null);
@@ -242,11 +241,18 @@ public static class Program
 	{
 		foreach (string name in names)
 		{
-			MemberInfo m = value.GetType().GetMember(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(x => x is FieldInfo || x is PropertyInfo);
-			if (m == null) throw new ArgumentException(value.GetType().Name + " has no " + name);
+			MemberInfo m = Field(value, name);
 			value = m is FieldInfo ? ((FieldInfo)m).GetValue(value) : ((PropertyInfo)m).GetValue(value, null);
 		}
 		return value;
+	}
+
+	/// <summary>The field or property of that name, public or not.</summary>
+	static MemberInfo Field(object value, string name)
+	{
+		MemberInfo m = value.GetType().GetMember(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(x => x is FieldInfo || x is PropertyInfo);
+		if (m == null) throw new ArgumentException(value.GetType().Name + " has no " + name);
+		return m;
 	}
 
 	static void Print(object value)
