@@ -14,6 +14,7 @@ public static partial class Scenes
 		PlayerLoop.AddScene("Splash", Splash);
 		PlayerLoop.AddScene("MainMenu", MainMenu);
 		RegisterLevels();
+		RegisterNetLevels();
 	}
 
 	/// <summary>Scene 0: the vendor, publisher and developer images from the package, then the menu.</summary>

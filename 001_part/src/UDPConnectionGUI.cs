@@ -12,7 +12,7 @@ using System.Net.Sockets;
 public class UDPConnectionGUI : MonoBehaviour {
 
 	//for UDP
-	string ip_broadcast = "255.255.255.255"; //broadcast address for announcing the server
+	public string ip_broadcast = "255.255.255.255"; //broadcast address for announcing the server
 	int listenPort = 25001; //UNIQUE for Unity only ,a VERY important part of TCP and UDP port
 	UdpClient server; //for UDP
 	int broadcastPort; //for Server UDP Broadcast

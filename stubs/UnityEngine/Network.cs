@@ -1,9 +1,17 @@
 // Stand-in for the Unity engine, written for this project (not Unity's code): the legacy network.
 // There is no RakNet: an RPC reaches the [RPC] methods of this process's objects, Network.Instantiate
 // makes a local copy with new view ids, and the connection callbacks are raised to every script.
+// Connections are real: InitializeServer listens on its TCP port and Connect reaches it; the server
+// tells the client its player number, and nothing else goes over the connection. The callbacks are
+// queued by the socket threads and raised in the player loop (Poll).
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
+using System.Threading;
 
 namespace UnityEngine
 {
@@ -59,7 +67,7 @@ namespace UnityEngine
 
 		public NetworkViewID viewID
 		{
-			get { if (id.id == 0) id = new NetworkViewID { id = ++lastId, creator = Network.player }; return id; }
+			get { if (id.id == 0) id = new NetworkViewID { id = Network.player.index * 100000 + ++lastId, creator = Network.player }; return id; }
 			set { id = value; }
 		}
 		public bool isMine { get { return viewID.isMine; } }
@@ -111,7 +119,7 @@ namespace UnityEngine
 		public static bool isServer { get { return peerType == NetworkPeerType.Server; } }
 		public static bool isClient { get { return peerType == NetworkPeerType.Client; } }
 		public static NetworkPlayer player { get; private set; }
-		public static NetworkPlayer[] connections { get { return new NetworkPlayer[0]; } }
+		public static NetworkPlayer[] connections { get { return players.ToArray(); } }
 		public static float sendRate = 15;
 		public static bool isMessageQueueRunning = true;
 
@@ -119,22 +127,136 @@ namespace UnityEngine
 		{
 			peerType = NetworkPeerType.Server;
 			player = new NetworkPlayer(0, "127.0.0.1", listenPort);
+			try
+			{
+				listener = new TcpListener(IPAddress.Any, listenPort);
+				listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+				listener.Start();
+			}
+			catch (SocketException e)
+			{
+				Debug.LogError("Failed to initialize network interface. Is the listen port already in use? " + e.Message);
+				peerType = NetworkPeerType.Disconnected;
+				return NetworkConnectionError.CreateSocketOrThreadFailure;
+			}
+			int current = session;
+			TcpListener accepting = listener;
+			Run(() => Accept(accepting, current));
 			PlayerLoop.SendToAll("OnServerInitialized", null, false);
 			return NetworkConnectionError.NoError;
 		}
 
+		/// <summary>Takes the clients in: each gets its number, OnPlayerConnected, and OnPlayerDisconnected when it goes.</summary>
+		static void Accept(TcpListener accepting, int current)
+		{
+			try
+			{
+				while (true)
+				{
+					TcpClient client = accepting.AcceptTcpClient();
+					IPEndPoint remote = (IPEndPoint)client.Client.RemoteEndPoint;
+					NetworkPlayer newPlayer = new NetworkPlayer(Interlocked.Increment(ref lastPlayer), remote.Address.ToString(), remote.Port);
+					byte[] number = Encoding.ASCII.GetBytes(newPlayer.index + "\n");
+					client.GetStream().Write(number, 0, number.Length);
+					if (!Keep(client, current)) return;
+					Raise(current, () => { PlayerLoop.SendToAll("OnPlayerConnected", newPlayer, true); players.Add(newPlayer); });
+					Run(() => { Watch(client); Raise(current, () => { if (players.Remove(newPlayer)) PlayerLoop.SendToAll("OnPlayerDisconnected", newPlayer, true); }); });
+				}
+			}
+			catch (Exception) { }
+		}
+
 		public static NetworkConnectionError Connect(string ip, int port)
 		{
-			PlayerLoop.SendToAll("OnFailedToConnect", NetworkConnectionError.ConnectionFailed, true);
+			if (peerType != NetworkPeerType.Disconnected) return NetworkConnectionError.AlreadyConnectedToAnotherServer;
+			peerType = NetworkPeerType.Connecting;
+			int current = session;
+			Run(() =>
+			{
+				TcpClient client = new TcpClient(AddressFamily.InterNetwork);
+				string number;
+				try
+				{
+					if (!client.ConnectAsync(ip, port).Wait(5000)) throw new TimeoutException();
+					client.ReceiveTimeout = 5000;
+					number = new StreamReader(client.GetStream(), Encoding.ASCII).ReadLine();
+					if (number == null) throw new IOException("closed");
+					client.ReceiveTimeout = 0;
+				}
+				catch (Exception)
+				{
+					client.Close();
+					Raise(current, () => { peerType = NetworkPeerType.Disconnected; PlayerLoop.SendToAll("OnFailedToConnect", NetworkConnectionError.ConnectionFailed, true); });
+					return;
+				}
+				IPEndPoint local = (IPEndPoint)client.Client.LocalEndPoint, remote = (IPEndPoint)client.Client.RemoteEndPoint;
+				if (!Keep(client, current)) return;
+				Raise(current, () =>
+				{
+					peerType = NetworkPeerType.Client;
+					player = new NetworkPlayer(int.Parse(number), local.Address.ToString(), local.Port);
+					players.Add(new NetworkPlayer(0, remote.Address.ToString(), port));
+					PlayerLoop.SendToAll("OnConnectedToServer", null, false);
+				});
+				Watch(client);
+				Raise(current, () => { peerType = NetworkPeerType.Disconnected; players.Clear(); PlayerLoop.SendToAll("OnDisconnectedFromServer", NetworkDisconnection.LostConnection, true); });
+			});
 			return NetworkConnectionError.NoError;
 		}
 
+		/// <summary>Closes the connections; the server too is told OnDisconnectedFromServer, as Unity tells it.</summary>
 		public static void Disconnect()
 		{
 			if (peerType == NetworkPeerType.Disconnected) return;
-			bool wasClient = isClient;
 			peerType = NetworkPeerType.Disconnected;
-			if (wasClient) PlayerLoop.SendToAll("OnDisconnectedFromServer", NetworkDisconnection.Disconnected, true);
+			lock (events) { session++; events.Clear(); }
+			if (listener != null) listener.Stop();
+			listener = null;
+			lock (sockets) { foreach (TcpClient client in sockets) client.Close(); sockets.Clear(); }
+			players.Clear();
+			PlayerLoop.SendToAll("OnDisconnectedFromServer", NetworkDisconnection.Disconnected, true);
+		}
+
+		static readonly List<NetworkPlayer> players = new List<NetworkPlayer>();
+		static readonly Queue<Action> events = new Queue<Action>();
+		static readonly List<TcpClient> sockets = new List<TcpClient>();
+		static TcpListener listener;
+		static int session, lastPlayer;
+
+		static void Run(ThreadStart start) { new Thread(start) { IsBackground = true }.Start(); }
+
+		/// <summary>Queues a callback of this connection (none once it is closed) for the player loop.</summary>
+		static void Raise(int current, Action callback) { lock (events) if (current == session) events.Enqueue(callback); }
+
+		/// <summary>Keeps the connection to close it at Disconnect, unless it was closed meanwhile.</summary>
+		static bool Keep(TcpClient client, int current)
+		{
+			lock (events) lock (sockets)
+			{
+				if (current != session) { client.Close(); return false; }
+				sockets.Add(client);
+				return true;
+			}
+		}
+
+		/// <summary>Waits until the other side closes the connection.</summary>
+		static void Watch(TcpClient client)
+		{
+			try { while (client.GetStream().Read(new byte[64], 0, 64) > 0) { } }
+			catch (Exception) { }
+			client.Close();
+			lock (sockets) sockets.Remove(client);
+		}
+
+		/// <summary>Raises the queued callbacks; the player loop calls it once a frame.</summary>
+		internal static void Poll()
+		{
+			while (true)
+			{
+				Action callback;
+				lock (events) { if (events.Count == 0) return; callback = events.Dequeue(); }
+				callback();
+			}
 		}
 
 		public static Object Instantiate(Object prefab, Vector3 position, Quaternion rotation, int group)

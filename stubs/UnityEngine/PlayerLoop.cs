@@ -49,6 +49,7 @@ namespace UnityEngine
 			Time.timeSinceLevelLoad += scaled;
 
 			RunStarts();
+			Network.Poll();
 			fixedAccumulator += scaled;
 			while (fixedAccumulator >= Time.fixedDeltaTime)
 			{

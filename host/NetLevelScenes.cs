@@ -1,0 +1,149 @@
+// The "NET" twins of the level scenes (Scenes.levels + "NET"), which the host list (MenuItemScript's
+// "start_server" actions) and the join list ("start_client") load: the arena, bullets, pickups,
+// sounds and HUD of LevelScenes.cs, with the network scripts in place of the offline player and
+// bots. NetworkLevelLoad's object carries UDPConnectionGUI, which starts the server (announcing it
+// to Scenes.broadcastAddress, the host's `--broadcast`) or connects to the chosen one. The balls
+// are prefabs that Network.Instantiate copies: one for each player icon, and NetAIManager's bot.
+//
+// The warm-up lobby (screen 480x320): START GAME at (292, 264), on the server only; CHANGE TEAM at
+// (188, 264), in team games only. The pads, the pause button and its menu are where
+// LevelScenes.cs says; LEAVE disconnects and goes back to the menu.
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static void RegisterNetLevels()
+	{
+		foreach (string level in levels) { string name = level; PlayerLoop.AddScene(name + "NET", () => NetLevel(name)); }
+	}
+
+	static void NetLevel(string level)
+	{
+		new GameObject("GamePlayOptions").AddComponent<GamePlayOptions>();
+		XMLManager xml = new GameObject("XMLManager").AddComponent<XMLManager>();
+		xml.xmlPrefabs = new XMLPrefab[levels.Length];
+		for (int i = 0; i < levels.Length; i++)
+		{
+			string file = System.IO.Path.Combine(levelData, MatrixName(levels[i]) + ".xml");
+			xml.xmlPrefabs[i] = PlayerLoop.Prefab(levels[i]).AddComponent<XMLPrefab>();
+			xml.xmlPrefabs[i].file = new TextAsset { text = System.IO.File.Exists(file) ? System.IO.File.ReadAllText(file) : "" };
+		}
+		// The camera looks down on the player's ball, which NetWarBallManager gives to FollowTransform.
+		GameObject follow = new GameObject("CameraTarget");
+		follow.AddComponent<FollowTransform>();
+		GameObject camera = Child(follow, "Main Camera", false);
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		camera.transform.localPosition = new Vector3(0, 40, 0);
+		camera.transform.rotation = Quaternion.Euler(90, 0, 0);
+		Arena(level);
+		new GameObject("AStar").AddComponent<BaseAStarAlgorythm>();
+
+		// A shot of another peer flies with NetCleanUp, which RigidAssign turns on in place of CleanUp.
+		GameObject[] bullets = Bullets();
+		foreach (GameObject bullet in bullets)
+		{
+			CleanUp clean = bullet.GetComponent<CleanUp>();
+			NetCleanUp net = bullet.AddComponent<NetCleanUp>();
+			net.enabled = false;
+			net.weaponType = clean.weaponType;
+			net.explosionPrefab = clean.explosionPrefab;
+			net.acidExplosionPrefab = clean.acidExplosionPrefab;
+			net.acidPoolPrefab = clean.acidPoolPrefab;
+		}
+
+		GameObject network = new GameObject("NetworkManager");
+		network.AddComponent<NetworkView>();
+		NetworkManager manager = network.AddComponent<NetworkManager>();
+		// What the server spawns for everyone: the frag table and the score exchange.
+		manager.NetworkCommonPrefab = PlayerLoop.Prefab("NetworkCommon");
+		manager.NetworkCommonPrefab.AddComponent<NetworkView>();
+		manager.NetworkCommonPrefab.AddComponent<NetCommonDatas>();
+		manager.NetworkCommonPrefab.AddComponent<NetworkDatasExchange>();
+
+		GameObject joysticks = new GameObject("DualJoysticks");
+		JoystickMove move = Pad(joysticks, "JoystickMove", new Rect(60, 60, 120, 120)).AddComponent<JoystickMove>();
+		JoystickRotate1 rotate = Pad(joysticks, "JoystickRotate1", new Rect(2 * Screen.width - 180, 60, 120, 120)).AddComponent<JoystickRotate1>();
+		GameObject player = new GameObject("Player");
+		NetPlayerRelativeControl control = player.AddComponent<NetPlayerRelativeControl>();
+		control.moveJoystick = move;
+		control.rotateJoystick = rotate;
+		player.AddComponent<HealthControls>();
+		NetWarBallManager balls = player.AddComponent<NetWarBallManager>();
+		balls.warBallPrefabs = new GameObject[10];
+		for (int i = 0; i < balls.warBallPrefabs.Length; i++) balls.warBallPrefabs[i] = NetBall("WarBall", "Player", "PlayerWeapon", false, bullets);
+		balls.bonusesPrefab = Bonuses();
+		balls.DominationObject = Domination();
+		balls.DominationObject.AddComponent<NetworkView>();
+		// The tower's shots name it as their shooter by its view.
+		if (level.EndsWith("m")) { Hazards(bullets[0]); GameObject.Find("Tower").AddComponent<NetworkView>(); }
+
+		NetAIManager ai = new GameObject("NetAIManager").AddComponent<NetAIManager>();
+		ai.enemyPrefabs = new[] { NetBall("Bot", "Enemy", "EnemyWeapon", true, bullets) };
+		ai.seeTargetPFInPatrol = ai.seeTargetPFInAttackPlayer = ai.seeTargetPFInSearchPlayer = 1;
+		GameObject respawn = new GameObject("RespawnScript");
+		respawn.AddComponent<NetworkView>();
+		respawn.AddComponent<RespawnScript>();
+		new GameObject("PauseManagerScript").AddComponent<PauseManagerScript>().DualJoysticks = joysticks;
+		new GameObject("WeaponsGUI").AddComponent<WeaponsGUI>();
+		SoundManager sounds = new GameObject("SoundManager").AddComponent<SoundManager>();
+		foreach (System.Reflection.FieldInfo f in typeof(SoundManager).GetFields())
+			if (f.FieldType == typeof(GameObject)) f.SetValue(sounds, Blank(f.Name));
+		sounds.shotsSounds = new GameObject[8];
+		for (int i = 0; i < 8; i++) sounds.shotsSounds[i] = Blank("shot");
+		new GameObject("FadeManager").AddComponent<FadeManager>().fadeEffect = Blank("fade");
+		new GameObject("FragsSystemScript").AddComponent<FragsSystemScript>();
+		new GameObject("GameSingleton").AddComponent<GameSingleton>();
+		AddGameManager();
+		// Last but the HUD: UDPConnectionGUI's Awake starts the server, whose OnServerInitialized
+		// reaches the scripts awake by then, and GUIManagerGame's Awake asks whether this is the server.
+		GameObject load = new GameObject("NetworkLevelLoad");
+		load.AddComponent<NetworkView>();
+		NetworkLevelLoad levelLoad = load.AddComponent<NetworkLevelLoad>();
+		levelLoad.ServerUDPM = PlayerLoop.Prefab("ServerUDPManager");
+		levelLoad.ServerUDPM.AddComponent<ServerUDPManager>();
+		levelLoad.ClientUDPM = PlayerLoop.Prefab("ClientUDPManager");
+		levelLoad.ClientUDPM.AddComponent<ClientUDPManager>();
+		load.AddComponent<UDPConnectionGUI>().ip_broadcast = broadcastAddress;
+		Hud();
+	}
+
+	/// <summary>A ball for Network.Instantiate: RigidAssign sends its moves and shots, NetworkRigidbody plays another peer's.</summary>
+	static GameObject NetBall(string name, string tag, string weaponTag, bool bot, GameObject[] bullets)
+	{
+		GameObject ball = PlayerLoop.Prefab(name);
+		ball.tag = tag;
+		ball.layer = LayerMask.NameToLayer(bot ? "EnemyLayer" : "BallLayer");
+		CharacterController character = ball.AddComponent<CharacterController>();
+		character.radius = 0.5f;
+		character.height = 1;
+		BallHealthSystem health = ball.AddComponent<BallHealthSystem>();
+		health.explosionAnim = Blank("explosion");
+		health.bloodAnim = Blank("blood");
+		health.taranEffectAnimation = Blank("taran");
+		Body(ball.transform, true);
+		GameObject weaponObject = Child(ball, "Weapon", true);
+		weaponObject.tag = weaponTag;
+		WeaponScript weapon = weaponObject.AddComponent<WeaponScript>();
+		weapon.Bullets = System.Array.ConvertAll(bullets, b => b.GetComponent<Rigidbody>());
+		weapon.grenadeExplosion = Blank("grenadeExplosion");
+		weapon.grenadeExplosion.AddComponent<Rigidbody>().useGravity = false;
+		weapon.acidExplosion = Blank("acidExplosion");
+		weapon.acidExplosion.AddComponent<Rigidbody>().useGravity = false;
+		// NetWarBallManager hands the weapon to the aim pad before the ball's Start finds it.
+		health.playerWeapon = weapon;
+		ball.AddComponent<NetworkView>();
+		ball.AddComponent<NetworkRigidbody>();
+		ball.AddComponent<RigidAssign>().weaponScript = weapon;
+		if (bot)
+		{
+			NetAI netAI = ball.AddComponent<NetAI>();
+			netAI.playerWeapon = weapon;
+			netAI.pointOfBottomSee = Child(ball, "BottomSee", true).transform;
+			netAI.pointOfBottomSee.localPosition = new Vector3(0, -0.4f, 0);
+			weapon.AIObject = netAI;
+		}
+		ball.AddComponent<NetInfoForDomination>();
+		return ball;
+	}
+}
