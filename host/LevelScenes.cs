@@ -32,14 +32,7 @@ public static partial class Scenes
 	static void Level(string level)
 	{
 		new GameObject("GamePlayOptions").AddComponent<GamePlayOptions>();
-		XMLManager xml = new GameObject("XMLManager").AddComponent<XMLManager>();
-		xml.xmlPrefabs = new XMLPrefab[levels.Length];
-		for (int i = 0; i < levels.Length; i++)
-		{
-			string file = Path.Combine(levelData, MatrixName(levels[i]) + ".xml");
-			xml.xmlPrefabs[i] = PlayerLoop.Prefab(levels[i]).AddComponent<XMLPrefab>();
-			xml.xmlPrefabs[i].file = new TextAsset { text = File.Exists(file) ? File.ReadAllText(file) : "" };
-		}
+		Matrices();
 		GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
 		camera.AddComponent<Camera>();
 		camera.transform.position = new Vector3(0, 40, 0);
@@ -77,11 +70,7 @@ public static partial class Scenes
 		new GameObject("RespawnScript").AddComponent<RespawnScript>();
 		new GameObject("PauseManagerScript").AddComponent<PauseManagerScript>().DualJoysticks = joysticks;
 		new GameObject("WeaponsGUI").AddComponent<WeaponsGUI>();
-		SoundManager sounds = new GameObject("SoundManager").AddComponent<SoundManager>();
-		foreach (System.Reflection.FieldInfo f in typeof(SoundManager).GetFields())
-			if (f.FieldType == typeof(GameObject)) f.SetValue(sounds, Blank(f.Name));
-		sounds.shotsSounds = new GameObject[8];
-		for (int i = 0; i < 8; i++) sounds.shotsSounds[i] = Blank("shot");
+		Sounds();
 		new GameObject("FadeManager").AddComponent<FadeManager>().fadeEffect = Blank("fade");
 		new GameObject("FragsSystemScript").AddComponent<FragsSystemScript>();
 		new GameObject("GameSingleton").AddComponent<GameSingleton>();
@@ -240,6 +229,19 @@ public static partial class Scenes
 	static GameObject Ball(string name, string tag, string weaponTag, bool bot, GameObject[] bullets)
 	{
 		GameObject ball = bot ? PlayerLoop.Prefab(name) : new GameObject(name);
+		WeaponScript weapon = Equip(ball, tag, weaponTag, bot, bullets);
+		if (bot)
+		{
+			ball.layer = LayerMask.NameToLayer("EnemyLayer");
+			Brain(ball.AddComponent<AI>(), weapon);
+		}
+		ball.AddComponent<InfoForDomination>();
+		return ball;
+	}
+
+	/// <summary>What every ball has: its controller, its health with its effects, the body and the weapon with the bullets.</summary>
+	static WeaponScript Equip(GameObject ball, string tag, string weaponTag, bool prefab, GameObject[] bullets)
+	{
 		ball.tag = tag;
 		CharacterController character = ball.AddComponent<CharacterController>();
 		character.radius = 0.5f;
@@ -248,8 +250,8 @@ public static partial class Scenes
 		health.explosionAnim = Blank("explosion");
 		health.bloodAnim = Blank("blood");
 		health.taranEffectAnimation = Blank("taran");
-		Body(ball.transform, bot);
-		GameObject weaponObject = Child(ball, "Weapon", bot);
+		Body(ball.transform, prefab);
+		GameObject weaponObject = Child(ball, "Weapon", prefab);
 		weaponObject.tag = weaponTag;
 		WeaponScript weapon = weaponObject.AddComponent<WeaponScript>();
 		weapon.Bullets = System.Array.ConvertAll(bullets, b => b.GetComponent<Rigidbody>());
@@ -257,17 +259,39 @@ public static partial class Scenes
 		weapon.grenadeExplosion.AddComponent<Rigidbody>().useGravity = false;
 		weapon.acidExplosion = Blank("acidExplosion");
 		weapon.acidExplosion.AddComponent<Rigidbody>().useGravity = false;
-		if (bot)
+		return weapon;
+	}
+
+	/// <summary>A bot's mind: its weapon, and the point near the floor from which it looks.</summary>
+	static void Brain(BaseAI ai, WeaponScript weapon)
+	{
+		ai.playerWeapon = weapon;
+		ai.pointOfBottomSee = Child(ai.gameObject, "BottomSee", true).transform;
+		ai.pointOfBottomSee.localPosition = new Vector3(0, -0.4f, 0);
+		weapon.AIObject = ai;
+	}
+
+	/// <summary>The distance matrices of all the levels, as XMLManager serves them.</summary>
+	static void Matrices()
+	{
+		XMLManager xml = new GameObject("XMLManager").AddComponent<XMLManager>();
+		xml.xmlPrefabs = new XMLPrefab[levels.Length];
+		for (int i = 0; i < levels.Length; i++)
 		{
-			ball.layer = LayerMask.NameToLayer("EnemyLayer");
-			AI ai = ball.AddComponent<AI>();
-			ai.playerWeapon = weapon;
-			ai.pointOfBottomSee = Child(ball, "BottomSee", true).transform;
-			ai.pointOfBottomSee.localPosition = new Vector3(0, -0.4f, 0);
-			weapon.AIObject = ai;
+			string file = Path.Combine(levelData, MatrixName(levels[i]) + ".xml");
+			xml.xmlPrefabs[i] = PlayerLoop.Prefab(levels[i]).AddComponent<XMLPrefab>();
+			xml.xmlPrefabs[i].file = new TextAsset { text = File.Exists(file) ? File.ReadAllText(file) : "" };
 		}
-		ball.AddComponent<InfoForDomination>();
-		return ball;
+	}
+
+	/// <summary>The SoundManager with a blank sound for each of its effects.</summary>
+	static void Sounds()
+	{
+		SoundManager sounds = new GameObject("SoundManager").AddComponent<SoundManager>();
+		foreach (System.Reflection.FieldInfo f in typeof(SoundManager).GetFields())
+			if (f.FieldType == typeof(GameObject)) f.SetValue(sounds, Blank(f.Name));
+		sounds.shotsSounds = new GameObject[8];
+		for (int i = 0; i < 8; i++) sounds.shotsSounds[i] = Blank("shot");
 	}
 
 	/// <summary>The ball's body with its halos and power-up effects.</summary>

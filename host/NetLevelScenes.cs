@@ -20,14 +20,7 @@ public static partial class Scenes
 	static void NetLevel(string level)
 	{
 		new GameObject("GamePlayOptions").AddComponent<GamePlayOptions>();
-		XMLManager xml = new GameObject("XMLManager").AddComponent<XMLManager>();
-		xml.xmlPrefabs = new XMLPrefab[levels.Length];
-		for (int i = 0; i < levels.Length; i++)
-		{
-			string file = System.IO.Path.Combine(levelData, MatrixName(levels[i]) + ".xml");
-			xml.xmlPrefabs[i] = PlayerLoop.Prefab(levels[i]).AddComponent<XMLPrefab>();
-			xml.xmlPrefabs[i].file = new TextAsset { text = System.IO.File.Exists(file) ? System.IO.File.ReadAllText(file) : "" };
-		}
+		Matrices();
 		// The camera looks down on the player's ball, which NetWarBallManager gives to FollowTransform.
 		GameObject follow = new GameObject("CameraTarget");
 		follow.AddComponent<FollowTransform>();
@@ -86,11 +79,7 @@ public static partial class Scenes
 		respawn.AddComponent<RespawnScript>();
 		new GameObject("PauseManagerScript").AddComponent<PauseManagerScript>().DualJoysticks = joysticks;
 		new GameObject("WeaponsGUI").AddComponent<WeaponsGUI>();
-		SoundManager sounds = new GameObject("SoundManager").AddComponent<SoundManager>();
-		foreach (System.Reflection.FieldInfo f in typeof(SoundManager).GetFields())
-			if (f.FieldType == typeof(GameObject)) f.SetValue(sounds, Blank(f.Name));
-		sounds.shotsSounds = new GameObject[8];
-		for (int i = 0; i < 8; i++) sounds.shotsSounds[i] = Blank("shot");
+		Sounds();
 		new GameObject("FadeManager").AddComponent<FadeManager>().fadeEffect = Blank("fade");
 		new GameObject("FragsSystemScript").AddComponent<FragsSystemScript>();
 		new GameObject("GameSingleton").AddComponent<GameSingleton>();
@@ -112,37 +101,14 @@ public static partial class Scenes
 	static GameObject NetBall(string name, string tag, string weaponTag, bool bot, GameObject[] bullets)
 	{
 		GameObject ball = PlayerLoop.Prefab(name);
-		ball.tag = tag;
 		ball.layer = LayerMask.NameToLayer(bot ? "EnemyLayer" : "BallLayer");
-		CharacterController character = ball.AddComponent<CharacterController>();
-		character.radius = 0.5f;
-		character.height = 1;
-		BallHealthSystem health = ball.AddComponent<BallHealthSystem>();
-		health.explosionAnim = Blank("explosion");
-		health.bloodAnim = Blank("blood");
-		health.taranEffectAnimation = Blank("taran");
-		Body(ball.transform, true);
-		GameObject weaponObject = Child(ball, "Weapon", true);
-		weaponObject.tag = weaponTag;
-		WeaponScript weapon = weaponObject.AddComponent<WeaponScript>();
-		weapon.Bullets = System.Array.ConvertAll(bullets, b => b.GetComponent<Rigidbody>());
-		weapon.grenadeExplosion = Blank("grenadeExplosion");
-		weapon.grenadeExplosion.AddComponent<Rigidbody>().useGravity = false;
-		weapon.acidExplosion = Blank("acidExplosion");
-		weapon.acidExplosion.AddComponent<Rigidbody>().useGravity = false;
+		WeaponScript weapon = Equip(ball, tag, weaponTag, true, bullets);
 		// NetWarBallManager hands the weapon to the aim pad before the ball's Start finds it.
-		health.playerWeapon = weapon;
+		ball.GetComponent<BallHealthSystem>().playerWeapon = weapon;
 		ball.AddComponent<NetworkView>();
 		ball.AddComponent<NetworkRigidbody>();
 		ball.AddComponent<RigidAssign>().weaponScript = weapon;
-		if (bot)
-		{
-			NetAI netAI = ball.AddComponent<NetAI>();
-			netAI.playerWeapon = weapon;
-			netAI.pointOfBottomSee = Child(ball, "BottomSee", true).transform;
-			netAI.pointOfBottomSee.localPosition = new Vector3(0, -0.4f, 0);
-			weapon.AIObject = netAI;
-		}
+		if (bot) Brain(ball.AddComponent<NetAI>(), weapon);
 		ball.AddComponent<NetInfoForDomination>();
 		return ball;
 	}
