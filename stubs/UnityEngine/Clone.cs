@@ -50,10 +50,10 @@ namespace UnityEngine
 			for (Type t = from.GetType(); t != null && t != typeof(Object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsNotSerialized || f.IsInitOnly && t.Assembly != typeof(Object).Assembly) continue;
+					if (f.IsNotSerialized || f.IsInitOnly) continue;
+					// The engine's own components keep all their values; a script keeps what the inspector shows.
 					bool engine = t.Assembly == typeof(Object).Assembly;
 					if (!engine && !f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
-					if (f.IsInitOnly) continue;
 					f.SetValue(to, Map(f.GetValue(from), map));
 				}
 		}
