@@ -33,10 +33,7 @@ public static partial class Scenes
 	{
 		new GameObject("GamePlayOptions").AddComponent<GamePlayOptions>();
 		Matrices();
-		GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
-		camera.AddComponent<Camera>();
-		camera.transform.position = new Vector3(0, 40, 0);
-		camera.transform.rotation = Quaternion.Euler(90, 0, 0);
+		MainCamera(null);
 		Arena(level);
 		new GameObject("AStar").AddComponent<BaseAStarAlgorythm>();
 
@@ -45,10 +42,9 @@ public static partial class Scenes
 		ball.layer = LayerMask.NameToLayer("BallLayer");
 		ball.transform.Find("Body").name = "BodyTemp";
 		ball.GetComponent<BallHealthSystem>().healthControls = new GameObject("HealthControls").AddComponent<HealthControls>();
-		GameObject joysticks = new GameObject("DualJoysticks");
-		// The pads' insets are given for the large screen; the joysticks scale them down by iPhoneMul.
-		JoystickMove move = Pad(joysticks, "JoystickMove", new Rect(60, 60, 120, 120)).AddComponent<JoystickMove>();
-		JoystickRotate1 rotate = Pad(joysticks, "JoystickRotate1", new Rect(2 * Screen.width - 180, 60, 120, 120)).AddComponent<JoystickRotate1>();
+		JoystickMove move;
+		JoystickRotate1 rotate;
+		GameObject joysticks = Joysticks(out move, out rotate);
 		rotate.playerWeapon = ball.transform.Find("Weapon").GetComponent<WeaponScript>();
 		rotate.warBall = ball.transform;
 		GameObject player = new GameObject("Player");
@@ -68,6 +64,32 @@ public static partial class Scenes
 		ai.seeTargetPFInPatrol = ai.seeTargetPFInAttackPlayer = ai.seeTargetPFInSearchPlayer = 1;
 		ai.DominationObject = Domination();
 		new GameObject("RespawnScript").AddComponent<RespawnScript>();
+		Managers(joysticks);
+		Hud();
+	}
+
+	/// <summary>The camera that looks down on the arena, under a parent that moves it or none.</summary>
+	static void MainCamera(GameObject parent)
+	{
+		GameObject camera = parent != null ? Child(parent, "Main Camera", false) : new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		camera.transform.localPosition = new Vector3(0, 40, 0);
+		camera.transform.rotation = Quaternion.Euler(90, 0, 0);
+	}
+
+	/// <summary>The move and aim pads. Their insets are given for the large screen; the joysticks scale them down by iPhoneMul.</summary>
+	static GameObject Joysticks(out JoystickMove move, out JoystickRotate1 rotate)
+	{
+		GameObject joysticks = new GameObject("DualJoysticks");
+		move = Pad(joysticks, "JoystickMove", new Rect(60, 60, 120, 120)).AddComponent<JoystickMove>();
+		rotate = Pad(joysticks, "JoystickRotate1", new Rect(2 * Screen.width - 180, 60, 120, 120)).AddComponent<JoystickRotate1>();
+		return joysticks;
+	}
+
+	/// <summary>The level's managers that GameSingleton gathers, then GameSingleton and the GameManager.</summary>
+	static void Managers(GameObject joysticks)
+	{
 		new GameObject("PauseManagerScript").AddComponent<PauseManagerScript>().DualJoysticks = joysticks;
 		new GameObject("WeaponsGUI").AddComponent<WeaponsGUI>();
 		Sounds();
@@ -75,7 +97,6 @@ public static partial class Scenes
 		new GameObject("FragsSystemScript").AddComponent<FragsSystemScript>();
 		new GameObject("GameSingleton").AddComponent<GameSingleton>();
 		AddGameManager();
-		Hud();
 	}
 
 	/// <summary>Floor, walls, round points with their matrix, spawn points and waypoints.</summary>

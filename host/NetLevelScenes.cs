@@ -24,11 +24,7 @@ public static partial class Scenes
 		// The camera looks down on the player's ball, which NetWarBallManager gives to FollowTransform.
 		GameObject follow = new GameObject("CameraTarget");
 		follow.AddComponent<FollowTransform>();
-		GameObject camera = Child(follow, "Main Camera", false);
-		camera.tag = "MainCamera";
-		camera.AddComponent<Camera>();
-		camera.transform.localPosition = new Vector3(0, 40, 0);
-		camera.transform.rotation = Quaternion.Euler(90, 0, 0);
+		MainCamera(follow);
 		Arena(level);
 		new GameObject("AStar").AddComponent<BaseAStarAlgorythm>();
 
@@ -54,9 +50,9 @@ public static partial class Scenes
 		manager.NetworkCommonPrefab.AddComponent<NetCommonDatas>();
 		manager.NetworkCommonPrefab.AddComponent<NetworkDatasExchange>();
 
-		GameObject joysticks = new GameObject("DualJoysticks");
-		JoystickMove move = Pad(joysticks, "JoystickMove", new Rect(60, 60, 120, 120)).AddComponent<JoystickMove>();
-		JoystickRotate1 rotate = Pad(joysticks, "JoystickRotate1", new Rect(2 * Screen.width - 180, 60, 120, 120)).AddComponent<JoystickRotate1>();
+		JoystickMove move;
+		JoystickRotate1 rotate;
+		GameObject joysticks = Joysticks(out move, out rotate);
 		GameObject player = new GameObject("Player");
 		NetPlayerRelativeControl control = player.AddComponent<NetPlayerRelativeControl>();
 		control.moveJoystick = move;
@@ -77,13 +73,7 @@ public static partial class Scenes
 		GameObject respawn = new GameObject("RespawnScript");
 		respawn.AddComponent<NetworkView>();
 		respawn.AddComponent<RespawnScript>();
-		new GameObject("PauseManagerScript").AddComponent<PauseManagerScript>().DualJoysticks = joysticks;
-		new GameObject("WeaponsGUI").AddComponent<WeaponsGUI>();
-		Sounds();
-		new GameObject("FadeManager").AddComponent<FadeManager>().fadeEffect = Blank("fade");
-		new GameObject("FragsSystemScript").AddComponent<FragsSystemScript>();
-		new GameObject("GameSingleton").AddComponent<GameSingleton>();
-		AddGameManager();
+		Managers(joysticks);
 		// Last but the HUD: UDPConnectionGUI's Awake starts the server, whose OnServerInitialized
 		// reaches the scripts awake by then, and GUIManagerGame's Awake asks whether this is the server.
 		GameObject load = new GameObject("NetworkLevelLoad");
