@@ -37,11 +37,12 @@ static class Game
 		foreach (string point in points) Program.Execute("tap " + point);
 	}
 
-	/// <summary>Starts a quick game from wherever the program is (the menu and every level carry a GameManager) and waits out the countdown.</summary>
+	/// <summary>Starts a quick game from wherever the program is (the menu and every level carry a GameManager) with a fixed seed, so that its bots play alike each run, and waits out the countdown.</summary>
 	public static void StartMatch(string arguments)
 	{
 		if (Application.loadedLevelName == null) ToStartMenu();
 		int loads = Count("Loaded level");
+		UnityEngine.Random.seed = 1;
 		Program.Execute("call GameManager.StartQuickGame " + arguments);
 		for (int i = 0; i < 100 && Count("Loaded level") == loads; i++) Program.Frame();
 		Program.Wait(4);

@@ -45,7 +45,7 @@ public class TeamTests
 		DominationManager manager = (DominationManager)Object.FindObjectOfType(typeof(DominationManager));
 		int ends = Game.Count("In FSS EndGame()");
 		for (int i = 0; i < 200 && Game.Count("In FSS EndGame()") == ends; i++) Program.Wait(1);
-		Assert.Contains(DominationManager.dominationPoints, p => Mathf.Abs(p.owning) == 1);
+		Assert.True(Game.Count("In FSS EndGame()") > ends);
 		Assert.True(Mathf.Max(manager.redTeamPoints, manager.blueTeamPoints) >= 10);
 	}
 
