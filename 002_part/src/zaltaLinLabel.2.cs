@@ -48,31 +48,7 @@ public partial class zaltaLinLabel
                 this.offsetTotal -= this.offsetSmall[num2];
             if (this.offsetTotal > widest)
                 widest = this.offsetTotal;
-            array[i*4] = new Vector3(rect.xMin*zaltaLinManager.PIXEL_SIZE, -rect.yMax*zaltaLinManager.PIXEL_SIZE,
-                this._depth);
-            array[i*4 + 1] = new Vector3(rect.xMin*zaltaLinManager.PIXEL_SIZE, -rect.yMin*zaltaLinManager.PIXEL_SIZE,
-                this._depth);
-            array[i*4 + 2] = new Vector3(rect.xMax*zaltaLinManager.PIXEL_SIZE, -rect.yMin*zaltaLinManager.PIXEL_SIZE,
-                this._depth);
-            array[i*4 + 3] = new Vector3(rect.xMax*zaltaLinManager.PIXEL_SIZE, -rect.yMax*zaltaLinManager.PIXEL_SIZE,
-                this._depth);
-            array2[i*4] = (array2[i*4 + 1] = (array2[i*4 + 2] = (array2[i*4 + 3] = colors[line])));
-            // Atlas cell from the glyph index, as in SetTextRight.
-            Vector2 vector =
-                new Vector2((float) (num%this._stringWidth), Mathf.Floor(1*num/(float) this._stringWidth));
-            Rect rect2 = new Rect(vector.x*this.symbolSize.x*this._mulUV.x,
-                vector.y*this.symbolSize.y*this._mulUV.y, this.symbolSize.x*this._mulUV.x,
-                this.symbolSize.y*this._mulUV.y);
-            array3[i*4] = new Vector2(rect2.xMin, 1f - rect2.yMax);
-            array3[i*4 + 1] = new Vector2(rect2.xMin, 1f - rect2.yMin);
-            array3[i*4 + 2] = new Vector2(rect2.xMax, 1f - rect2.yMin);
-            array3[i*4 + 3] = new Vector2(rect2.xMax, 1f - rect2.yMax);
-            array4[i*6 + 0] = i*4 + 0;
-            array4[i*6 + 1] = i*4 + 1;
-            array4[i*6 + 2] = i*4 + 2;
-            array4[i*6 + 3] = i*4 + 2;
-            array4[i*6 + 4] = i*4 + 3;
-            array4[i*6 + 5] = i*4 + 0;
+            this.SetGlyph(i, num, rect, colors[line], array, array2, array3, array4);
         }
         // Measured on the widest line, with the same factor as SetTextRight.
         this._centerX = widest*0.42f;

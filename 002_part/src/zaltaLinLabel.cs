@@ -104,33 +104,7 @@ public partial class zaltaLinLabel : zaltaLinElement
                 this.offsetTotal += this.offsetSmall[num2];
             Rect rect = new Rect((float) (this.offsetTotal + this.rect.x), this.rect.y, this.symbolSize.x,
                 this.symbolSize.y);
-            array[i*4] = new Vector3(rect.xMin*zaltaLinManager.PIXEL_SIZE, -rect.yMax*zaltaLinManager.PIXEL_SIZE,
-                this._depth);
-            array[i*4 + 1] = new Vector3(rect.xMin*zaltaLinManager.PIXEL_SIZE, -rect.yMin*zaltaLinManager.PIXEL_SIZE,
-                this._depth);
-            array[i*4 + 2] = new Vector3(rect.xMax*zaltaLinManager.PIXEL_SIZE, -rect.yMin*zaltaLinManager.PIXEL_SIZE,
-                this._depth);
-            array[i*4 + 3] = new Vector3(rect.xMax*zaltaLinManager.PIXEL_SIZE, -rect.yMax*zaltaLinManager.PIXEL_SIZE,
-                this._depth);
-            array2[i*4] = (array2[i*4 + 1] = (array2[i*4 + 2] = (array2[i*4 + 3] = (Color) color)));
-            // Atlas cell from the glyph index: column num % _stringWidth, row num / _stringWidth.
-            Vector2 vector =
-                new Vector2((float) (num%this._stringWidth), Mathf.Floor(1*num/(float) this._stringWidth));
-            Rect rect2 = new Rect(vector.x*this.symbolSize.x*this._mulUV.x,
-                vector.y*this.symbolSize.y*this._mulUV.y, this.symbolSize.x*this._mulUV.x,
-                this.symbolSize.y*this._mulUV.y);
-            // V is flipped with 1 minus because atlas rows are counted from the top.
-            array3[i*4] = new Vector2(rect2.xMin, 1f - rect2.yMax);
-            array3[i*4 + 1] = new Vector2(rect2.xMin, 1f - rect2.yMin);
-            array3[i*4 + 2] = new Vector2(rect2.xMax, 1f - rect2.yMin);
-            array3[i*4 + 3] = new Vector2(rect2.xMax, 1f - rect2.yMax);
-            // Two triangles per quad: vertices 0,1,2 and 2,3,0.
-            array4[i*6 + 0] = i*4 + 0;
-            array4[i*6 + 1] = i*4 + 1;
-            array4[i*6 + 2] = i*4 + 2;
-            array4[i*6 + 3] = i*4 + 2;
-            array4[i*6 + 4] = i*4 + 3;
-            array4[i*6 + 5] = i*4 + 0;
+            this.SetGlyph(i, num, rect, (Color) color, array, array2, array3, array4);
         }
         // offsetTotal is zero or negative, so _centerX is too.
         this._centerX = this.offsetTotal*0.42f;
@@ -139,6 +113,39 @@ public partial class zaltaLinLabel : zaltaLinElement
         this._mesh.colors = array2;
         this._mesh.uv = array3;
         this._mesh.triangles = array4;
+    }
+
+    /// <summary>Glyph i's quad: its corners at rect, its colour, its atlas cell num and two triangles.</summary>
+    private void SetGlyph(int i, int num, Rect rect, Color color, Vector3[] array, Color[] array2, Vector2[] array3,
+        int[] array4)
+    {
+        array[i*4] = new Vector3(rect.xMin*zaltaLinManager.PIXEL_SIZE, -rect.yMax*zaltaLinManager.PIXEL_SIZE,
+            this._depth);
+        array[i*4 + 1] = new Vector3(rect.xMin*zaltaLinManager.PIXEL_SIZE, -rect.yMin*zaltaLinManager.PIXEL_SIZE,
+            this._depth);
+        array[i*4 + 2] = new Vector3(rect.xMax*zaltaLinManager.PIXEL_SIZE, -rect.yMin*zaltaLinManager.PIXEL_SIZE,
+            this._depth);
+        array[i*4 + 3] = new Vector3(rect.xMax*zaltaLinManager.PIXEL_SIZE, -rect.yMax*zaltaLinManager.PIXEL_SIZE,
+            this._depth);
+        array2[i*4] = (array2[i*4 + 1] = (array2[i*4 + 2] = (array2[i*4 + 3] = color)));
+        // Atlas cell from the glyph index: column num % _stringWidth, row num / _stringWidth.
+        Vector2 vector =
+            new Vector2((float) (num%this._stringWidth), Mathf.Floor(1*num/(float) this._stringWidth));
+        Rect rect2 = new Rect(vector.x*this.symbolSize.x*this._mulUV.x,
+            vector.y*this.symbolSize.y*this._mulUV.y, this.symbolSize.x*this._mulUV.x,
+            this.symbolSize.y*this._mulUV.y);
+        // V is flipped with 1 minus because atlas rows are counted from the top.
+        array3[i*4] = new Vector2(rect2.xMin, 1f - rect2.yMax);
+        array3[i*4 + 1] = new Vector2(rect2.xMin, 1f - rect2.yMin);
+        array3[i*4 + 2] = new Vector2(rect2.xMax, 1f - rect2.yMin);
+        array3[i*4 + 3] = new Vector2(rect2.xMax, 1f - rect2.yMax);
+        // Two triangles per quad: vertices 0,1,2 and 2,3,0.
+        array4[i*6 + 0] = i*4 + 0;
+        array4[i*6 + 1] = i*4 + 1;
+        array4[i*6 + 2] = i*4 + 2;
+        array4[i*6 + 3] = i*4 + 2;
+        array4[i*6 + 4] = i*4 + 3;
+        array4[i*6 + 5] = i*4 + 0;
     }
 
     public override string GetText()
