@@ -40,6 +40,8 @@ public static partial class Scenes
 			net.acidExplosionPrefab = clean.acidExplosionPrefab;
 			net.acidPoolPrefab = clean.acidPoolPrefab;
 		}
+		// NetCleanUp turns it on where another peer's plasma shot hits.
+		bullets[7].AddComponent<plasmaAnimation>().enabled = false;
 
 		GameObject network = new GameObject("NetworkManager");
 		network.AddComponent<NetworkView>();
@@ -95,6 +97,8 @@ public static partial class Scenes
 		WeaponScript weapon = Equip(ball, tag, weaponTag, true, bullets);
 		// NetWarBallManager hands the weapon to the aim pad before the ball's Start finds it.
 		ball.GetComponent<BallHealthSystem>().playerWeapon = weapon;
+		// Another peer's bot keeps its BallHealthSystem off, so the body that the aim looks at is set here, not by its Start.
+		ball.GetComponent<BallHealthSystem>().bodyObject = ball.transform.Find("Body").gameObject;
 		ball.AddComponent<NetworkView>();
 		ball.AddComponent<NetworkRigidbody>();
 		ball.AddComponent<RigidAssign>().weaponScript = weapon;

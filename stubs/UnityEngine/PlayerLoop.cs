@@ -26,8 +26,9 @@ namespace UnityEngine
 		public static void AddScene(string name, Action build) { scenes.Add(new KeyValuePair<string, Action>(name, build)); }
 		public static int sceneCount { get { return scenes.Count; } }
 
-		/// <summary>A prefab: an object tree outside the scene, seen only through Instantiate.</summary>
-		public static GameObject Prefab(string name) { return new GameObject(name, true); }
+		/// <summary>A prefab: an object tree outside the scene, seen only through Instantiate; Network.Instantiate names it by its place among the scene's prefabs.</summary>
+		public static GameObject Prefab(string name) { GameObject prefab = new GameObject(name, true); prefabs.Add(prefab); return prefab; }
+		internal static readonly List<GameObject> prefabs = new List<GameObject>();
 
 		/// <summary>The scene's objects, active or not.</summary>
 		public static GameObject[] Objects() { return sceneObjects.FindAll(g => !g.destroyed).ToArray(); }
@@ -155,9 +156,11 @@ namespace UnityEngine
 			Application.loadedLevelName = scenes[index].Key;
 			Time.timeSinceLevelLoad = 0;
 			int first = sceneObjects.Count;
+			prefabs.Clear();
 			loading = true;
 			try { scenes[index].Value(); }
 			finally { loading = false; }
+			Network.NumberViews(sceneObjects.GetRange(first, sceneObjects.Count - first));
 			Debug.Log("Loaded level " + index + " (" + scenes[index].Key + ")");
 			foreach (GameObject go in sceneObjects.GetRange(first, sceneObjects.Count - first).ToArray())
 				if (go.active && !go.destroyed) Wake(go);
