@@ -75,6 +75,22 @@ public class CampaignTests
 	}
 
 	[Fact]
+	public void ALevelPlaysAsItsBriefingSays()
+	{
+		// The third level's briefing: a team deathmatch against 2 enemies to 15 frags.
+		Game.ToStartMenu();
+		GameManager.StartCampaign(2, false);
+		Program.Frame();
+		Game.Tap("240 110");
+		Assert.Equal(new[] { GUIManagerMainScene.GetPlayerName() }, GameSingleton.GetPlayers(1));
+		Assert.Equal(2, GameSingleton.GetPlayers(-1).Length);
+		Assert.Equal(15, GamePlayOptions.countOfFragsToEndLevel);
+		Assert.Equal(0, GamePlayOptions.gameTimeAmount);
+		Win();
+		Assert.True(GameObject.Find("TeamMenu").active);
+	}
+
+	[Fact]
 	public void HintPagingStopsAtBothEnds()
 	{
 		Game.ToStartMenu();
