@@ -173,6 +173,8 @@ public static partial class Scenes
 	{
 		GameObject pickup = parent != null ? Child(parent, type, true) : PlayerLoop.Prefab(type);
 		pickup.tag = tag;
+		// Layer 11, which the bots' lines to the waypoints pass through (AutoWayPoint.FindClosest).
+		pickup.layer = 11;
 		SphereCollider collider = pickup.AddComponent<SphereCollider>();
 		collider.isTrigger = true;
 		collider.radius = 1;

@@ -41,12 +41,14 @@ public class TeamTests
 	[Fact]
 	public void DominationPointsAreTakenAndTheTeamPointsEndTheMatch()
 	{
+		int lost = Game.Count("No nearest wayPoint");
 		Game.StartMatch("2 0 5 EASY_BOT 10 0");
 		DominationManager manager = (DominationManager)Object.FindObjectOfType(typeof(DominationManager));
 		int ends = Game.Count("In FSS EndGame()");
 		for (int i = 0; i < 200 && Game.Count("In FSS EndGame()") == ends; i++) Program.Wait(1);
 		Assert.True(Game.Count("In FSS EndGame()") > ends);
 		Assert.True(Mathf.Max(manager.redTeamPoints, manager.blueTeamPoints) >= 10);
+		Assert.Equal(lost, Game.Count("No nearest wayPoint"));
 	}
 
 	[Fact]
