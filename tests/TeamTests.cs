@@ -41,7 +41,7 @@ public class TeamTests
 	[Fact]
 	public void DominationPointsAreTakenAndTheTeamPointsEndTheMatch()
 	{
-		int lost = Game.Count("No nearest wayPoint");
+		int lost = Game.Count("No nearest wayPoint"), thrown = Game.Count("Exception:");
 		Game.StartMatch("2 0 5 EASY_BOT 10 0");
 		DominationManager manager = (DominationManager)Object.FindObjectOfType(typeof(DominationManager));
 		int ends = Game.Count("In FSS EndGame()");
@@ -49,6 +49,7 @@ public class TeamTests
 		Assert.True(Game.Count("In FSS EndGame()") > ends);
 		Assert.True(Mathf.Max(manager.redTeamPoints, manager.blueTeamPoints) >= 10);
 		Assert.Equal(lost, Game.Count("No nearest wayPoint"));
+		Assert.Equal(thrown, Game.Count("Exception:"));
 	}
 
 	[Fact]

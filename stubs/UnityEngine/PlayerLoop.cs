@@ -61,6 +61,8 @@ namespace UnityEngine
 			}
 			Time.deltaTime = scaled;
 			ForEachBehaviour(b => Call(b, "Update", null, false));
+			// As in Unity, what Update instantiated or activated starts before the invokes and coroutines go on.
+			RunStarts();
 			RunInvokes();
 			RunCoroutines();
 			ForEachBehaviour(b => Call(b, "LateUpdate", null, false));
