@@ -311,9 +311,10 @@ namespace UnityEngine
 		static void Route(string[] f)
 		{
 			int target = int.Parse(f[2]);
+			string line = string.Join(" ", f) + "\n";
 			if (isServer && f[4] == "1") buffer.Add(f);
 			foreach (KeyValuePair<int, Stream> link in new List<KeyValuePair<int, Stream>>(links))
-				if (link.Key.ToString() != f[1] && (isClient || target < 0 || target == link.Key)) Write(link.Value, string.Join(" ", f) + "\n");
+				if (link.Key.ToString() != f[1] && (isClient || target < 0 || target == link.Key)) Write(link.Value, line);
 		}
 
 		static void Write(Stream stream, string line)
