@@ -344,12 +344,18 @@ namespace UnityEngine
 
 		static NetworkView Find(NetworkViewID id)
 		{
+			foreach (NetworkView view in Views()) if (view.viewID == id) return view;
+			return null;
+		}
+
+		/// <summary>The views of the scene's objects, active or not.</summary>
+		static IEnumerable<NetworkView> Views()
+		{
 			foreach (GameObject go in PlayerLoop.sceneObjects.ToArray())
 			{
 				NetworkView view = go.destroyed ? null : go.networkView;
-				if (view != null && view.viewID == id) return view;
+				if (view != null) yield return view;
 			}
-			return null;
 		}
 
 		static NetworkPlayer Player(int index)
@@ -440,12 +446,11 @@ namespace UnityEngine
 		public static void DestroyPlayerObjects(NetworkPlayer player)
 		{
 			buffer.RemoveAll(f => f[0] == "I" && f[1] == player.index.ToString());
-			foreach (GameObject go in PlayerLoop.sceneObjects.ToArray())
+			foreach (NetworkView view in Views())
 			{
-				NetworkView view = go.destroyed ? null : go.networkView;
-				if (view == null || view.owner != player) continue;
+				if (view.owner != player) continue;
 				Send("D", -1, 0, false, view.viewID, "");
-				Object.Destroy(go);
+				Object.Destroy(view.gameObject);
 			}
 		}
 
