@@ -57,7 +57,7 @@ public static partial class Scenes
 		for (int i = 0; i < balls.bodyPrefabs.Length; i++) balls.bodyPrefabs[i] = Body(null, true);
 		balls.bloodPrefabs = new[] { Blank("blood"), Blank("blood"), Blank("blood"), Blank("blood") };
 		balls.defaultBonusPrafab = Bonuses();
-		if (level.EndsWith("m")) Hazards(bullets[0]);
+		if (level.EndsWith("m")) Hazards(bullets[4]);
 
 		AIManager ai = new GameObject("AIManager").AddComponent<AIManager>();
 		ai.enemyPrefabs = new[] { Ball("Bot", "Enemy", "EnemyWeapon", true, bullets) };
@@ -186,7 +186,8 @@ public static partial class Scenes
 		return pickup;
 	}
 
-	/// <summary>The medium arenas' hazards: a big acid pool, a death cube, a tower and a pair of teleports.</summary>
+	/// <summary>The medium arenas' hazards: a big acid pool, a death cube, a tower and a pair of teleports.
+	/// The tower fires the rocket, whose burst honours the dontDamage that TowerScript sets.</summary>
 	static void Hazards(GameObject bullet)
 	{
 		AcidBigScript acid = new GameObject("AcidBig").AddComponent<AcidBigScript>();

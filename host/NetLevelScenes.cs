@@ -66,8 +66,7 @@ public static partial class Scenes
 		balls.bonusesPrefab = Bonuses();
 		balls.DominationObject = Domination();
 		balls.DominationObject.AddComponent<NetworkView>();
-		// The tower's shots name it as their shooter by its view.
-		if (level.EndsWith("m")) { Hazards(bullets[0]); GameObject.Find("Tower").AddComponent<NetworkView>(); }
+		if (level.EndsWith("m")) Hazards(bullets[4]);
 
 		NetAIManager ai = new GameObject("NetAIManager").AddComponent<NetAIManager>();
 		ai.enemyPrefabs = new[] { NetBall("Bot", "Enemy", "EnemyWeapon", true, bullets) };

@@ -80,13 +80,19 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void AcidHurtsBySecondAndTheDeathCubeKills()
+	public void AcidHurtsBySecondTheTowerSparesAndTheDeathCubeKills()
 	{
 		Game.StartMatch("0 4 1 EASY_BOT 50 0");
 		GameObject.FindWithTag("Enemy").SetActiveRecursively(false);
 		// The shots the bot has fired are gone by then.
 		Program.Wait(2);
 		GameObject ball = Player();
+		// The tower's rockets burst on a ball in their line and spare it.
+		Health(ball).ammoPoints = 0;
+		Health(ball).healthPoints = 5;
+		ball.transform.position = GameObject.Find("Tower").transform.position + new Vector3(0, 0, 4);
+		Program.Wait(2.1f);
+		Assert.Equal(5, Health(ball).healthPoints);
 		Health(ball).healthPoints = 100;
 		Health(ball).ammoPoints = 50;
 		ball.transform.position = GameObject.Find("AcidBig").GetComponent<AcidBigScript>().sphereCenters[0].position + new Vector3(0, 0.5f, 0);
