@@ -53,6 +53,29 @@ public class TeamTests
 	}
 
 	[Fact]
+	public void ABotWithNoHealthPickupAndNoPointToTakeKeepsItsTarget()
+	{
+		Game.StartMatch("2 0 1 EASY_BOT 100 0");
+		GameObject bot = GameObject.FindWithTag("Enemy");
+		BaseInfoForDomination info = bot.GetComponent<BaseInfoForDomination>();
+		Health(bot).healthPoints = 50;
+		WeaponScript weapon = info.aiComponent.playerWeapon;
+		for (int type = 1; type <= weapon.Bullets.Length; type++) weapon.addAmmoToWeaponOfType(100000, type);
+		GameSingleton.AIM.healthPositions.Clear();
+		GameSingleton.AIM.armorPositions.Clear();
+		GameSingleton.AIM.fitchesPositions.Clear();
+		foreach (DominationPoint point in DominationManager.dominationPoints) point.owning = Health(bot).teamNumber;
+		Transform target = DominationManager.dominationPoints[0].transform;
+		info.DomTarget = target;
+		info.DomAIState = DOMINATION_TYPES.DOM_GO_TO_POINT;
+		int thrown = Game.Count("Exception:");
+		info.DominationMakeDecision();
+		Assert.Same(target, info.DomTarget);
+		Program.Wait(1);
+		Assert.Equal(thrown, Game.Count("Exception:"));
+	}
+
+	[Fact]
 	public void ABallMovesOwnershipAndTwoTeamsHoldItStill()
 	{
 		Game.StartMatch("2 0 1 EASY_BOT 100 0");

@@ -218,10 +218,11 @@ public class BaseInfoForDomination : MonoBehaviour
 			 	if (healthSystem.getHealthPercents() > 0.8f) {
 			 		GoToNearestNotMyPoint(myPartners, notWatchedPoints);
 			 	} else {
-			 		DomTarget = (Transform) aiComponent.FindNearestHealthBox((UnityScript.Lang.Array) null);
-			 		if (DomTarget == null) {
+			 		Transform healthBox = (Transform) aiComponent.FindNearestHealthBox((UnityScript.Lang.Array) null);
+			 		if (healthBox == null) {
 			 			GoToNearestNotMyPoint(myPartners, notWatchedPoints);
 			 		} else {
+						DomTarget = healthBox;
 						DomAIState = DOMINATION_TYPES.DOM_EAT;
 			        }
 			    }
