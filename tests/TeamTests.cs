@@ -76,6 +76,19 @@ public class TeamTests
 	}
 
 	[Fact]
+	public void ABotAttackedAgainStaysAttackedForItsFourSeconds()
+	{
+		Game.StartMatch("2 0 1 EASY_BOT 100 0");
+		BaseInfoForDomination info = GameObject.FindWithTag("Enemy").GetComponent<BaseInfoForDomination>();
+		info.isAttacked = true;
+		Program.Wait(4.5f);
+		Assert.False(info.isAttacked);
+		info.isAttacked = true;
+		Program.Wait(1);
+		Assert.True(info.isAttacked);
+	}
+
+	[Fact]
 	public void ABallMovesOwnershipAndTwoTeamsHoldItStill()
 	{
 		Game.StartMatch("2 0 1 EASY_BOT 100 0");

@@ -39,8 +39,8 @@ public class BaseInfoForDomination : MonoBehaviour
 	}
 
 	/// <summary>
-	/// isAttacked clears about 4 seconds after the timer starts. The timer is never reset here, so
-	/// later attacks clear faster.
+	/// isAttacked clears about 4 seconds after the timer starts. The timer is reset when it clears,
+	/// so each later attack lasts as long.
 	/// </summary>
 	public virtual void Update()
 	{
@@ -50,6 +50,7 @@ public class BaseInfoForDomination : MonoBehaviour
 			if (timeToChangeAttacked > 4.0f)
 			{
 				isAttacked = false;
+				timeToChangeAttacked = 0;
 			}
 		}
 	}
