@@ -168,8 +168,8 @@ public class BaseInfoForDomination : MonoBehaviour
 			{
 				curDomPointToMe = BaseAStarAlgorythm.DistanceBetweenPointsForEstimation(aiComponent.currentClosestPoint.ID, partner.controlPoint.associatedRoundPoint.ID);
 				
-				// Here the ownership test uses a tolerance of 1 rather than 0.1.
-				if (Mathf.Abs(partner.controlPoint.owning - healthSystem.teamNumber) < 1)
+				// The same ownership tolerance of 0.1 as in GoToNearestNotMyPoint.
+				if (Mathf.Abs(partner.controlPoint.owning - healthSystem.teamNumber) < 0.1f)
 				{
 					value = DominationManager.k1 / curDomPointToMe;
 				}
@@ -243,7 +243,7 @@ public class BaseInfoForDomination : MonoBehaviour
 			}
 		}
 		// Leaving the control-point state sets the translation flag on the AI.
-		if (prevDomAIState == DOMINATION_TYPES.DOM_CONTROL_POINT)
+		if (prevDomAIState == DOMINATION_TYPES.DOM_CONTROL_POINT && DomAIState != DOMINATION_TYPES.DOM_CONTROL_POINT)
 		{
 			aiComponent.setFlagOfTranslationToTrue ();
 		}

@@ -487,7 +487,7 @@ public class FragsSystemScript : MonoBehaviour {
 		if (!isInfinityGame && !alreadyEndGame)
 		{
 		if(timeExpired || (!GamePlayOptions.isDominationGame && GamePlayOptions.countOfFragsToEndLevel != 0 && maxFragsCount >= GamePlayOptions.countOfFragsToEndLevel ||
-			GamePlayOptions.isDominationGame && GamePlayOptions.targetDominationPoints >1 && maxFragsCount >= GamePlayOptions.targetDominationPoints))
+			GamePlayOptions.isDominationGame && GamePlayOptions.targetDominationPoints >=1 && maxFragsCount >= GamePlayOptions.targetDominationPoints))
         {
             EndGame(maxFragsCount);
         }
