@@ -116,7 +116,7 @@ public class GameSingleton : MonoBehaviour
 				}
 				else
 				{
-					// Here playerName was never set, so a "Player"-tagged entry gets null.
+					playerName = GUIManagerMainScene.GetPlayerName();
 					players = (string[])new UnityScript.Lang.Array(transforms.Length).ToBuiltin(typeof(string));
 					for(i=0;i<transforms.Length;i++)
 					{

@@ -176,17 +176,17 @@ public class WeaponScript : MonoBehaviour{
 			return;
 		// weaponsAmmo is 0-based while weapon types are 1-based, so type 8 reads index 7. The
 		// special weapons are checked in priority order plasma, acid, grenade. The last two also
-		// need the shoot interval and a target inside their ring.
+		// need their own shoot interval and a target inside their ring.
 		if (haveWeaponOfType(8) && weaponsAmmo[7]!= 0 && checkForPlazmaShoot())
 		{
 			Debug.Log("Shoot By Plazma!!!");
 			shootWithSpecialWeapon(8);
 		}
-		else if (targetTransform != null && haveWeaponOfType(6) && weaponsAmmo[5]!= 0 && canIShootWithInterval(AIObject.currentIntervalBetweenShoots) && PositionInAcidShootRing(targetTransform.position))
+		else if (targetTransform != null && haveWeaponOfType(6) && weaponsAmmo[5]!= 0 && AIObject.currentIntervalBetweenShoots > weaponShootInterval[5] && PositionInAcidShootRing(targetTransform.position))
 		{
 			shootWithSpecialWeapon(6);
 		}
-		else if (targetTransform != null && haveWeaponOfType(4) && weaponsAmmo[3]!= 0 && canIShootWithInterval(AIObject.currentIntervalBetweenShoots) && PositionInGrenadeShootRing(targetTransform.position))
+		else if (targetTransform != null && haveWeaponOfType(4) && weaponsAmmo[3]!= 0 && AIObject.currentIntervalBetweenShoots > weaponShootInterval[3] && PositionInGrenadeShootRing(targetTransform.position))
 		{
 			shootWithSpecialWeapon(4);
 		}
