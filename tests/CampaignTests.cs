@@ -58,6 +58,16 @@ public class CampaignTests
 	}
 
 	[Fact]
+	public void ALevelBeyondTheCampaignIsNotStarted()
+	{
+		Game.ToStartMenu();
+		MenuItemScript[] levels = GameManager._gameManager.campaignLevels;
+		GameManager._gameManager.campaignLevels = new[] { levels[0], levels[1] };
+		Assert.Null(GameManager.StartCampaign(2));
+		GameManager._gameManager.campaignLevels = levels;
+	}
+
+	[Fact]
 	public void TheCampaignTotalSumsTheLevelBests()
 	{
 		Game.ToStartMenu();

@@ -84,11 +84,12 @@ public class GameManager : MonoBehaviour
 	
 	public static AsyncOperation StartCampaign(int levelNumber, bool isAsync)
   {
-    // Hardcoded cap of 32, and unlike the other starters it does not check the array length.
+    // Hardcoded cap of 32; like the other starters it also checks the array length.
     if (!_gameManager || levelNumber < 0 || levelNumber >= 32 ||
-        _gameManager.campaignLevels == null)
+        _gameManager.campaignLevels == null || levelNumber >= _gameManager.campaignLevels.Length)
       return null;
     MenuItemScript mi = (MenuItemScript)_gameManager.campaignLevels[levelNumber].gameObject.GetComponent(typeof(MenuItemScript));
+    mi.isAsync = isAsync;
     AsyncOperation ao = mi.TouchUp();
     _gameManager.Reset();
     return ao;

@@ -35,7 +35,7 @@ public GameObject bonusPrefab;
 	
 	public bool isActive = true;
 	public int campaignLevelNumber;
-	private bool isAsync = true;
+	internal bool isAsync = true;
 
     /// <summary>
     /// Parses a newline-separated server announcement; fields by index: 1 IP, 2 level, 3 game mode,
