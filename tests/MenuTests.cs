@@ -1,3 +1,5 @@
+using System.Globalization;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -34,6 +36,19 @@ public class MenuTests
 		Assert.Equal(0.75f, GUIManagerMainScene.GetSoundValue());
 		Assert.Equal(6, GUIManagerMainScene.GetPlayerIcon());
 		Assert.Equal("Tester", GUIManagerMainScene.GetPlayerName());
+	}
+
+	[Fact]
+	public void AVolumeIsReadBackUnderACommaLocale()
+	{
+		Game.ToStartMenu();
+		CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+		Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+		// Options, music at a quarter, on a device that writes 0,25.
+		Game.Tap("240 85", "180 210");
+		PlayerPrefsAM.FromString(PlayerPrefsAM.ToString());
+		Thread.CurrentThread.CurrentCulture = culture;
+		Assert.Equal(0.25f, GUIManagerMainScene.GetMusicValue());
 	}
 
 	[Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Timers;
@@ -21,6 +22,7 @@ public class PlayerPrefsAM
 	
 	private static Hashtable _hashtable;
 	private static Timer _timer;
+	private static object _lock = new object();
 
 	private static void Init()
 	{
@@ -34,7 +36,7 @@ public class PlayerPrefsAM
 			Directory.CreateDirectory(_path);
 		}
 		// Writes the whole table every 10 seconds on a timer thread, separate from Unity's main
-		// thread.
+		// thread; _lock keeps the writes and the changes of the table apart.
 		_timer = new Timer((float)10000);
 		_timer.Elapsed += new ElapsedEventHandler(OnTimedEvent);
 		_timer.Start();
@@ -60,7 +62,10 @@ public class PlayerPrefsAM
 
 	private static void OnTimedEvent(object source, ElapsedEventArgs e)
 	{
-		File.WriteAllText(_fileName, ToString());
+		lock(_lock)
+		{
+			File.WriteAllText(_fileName, ToString());
+		}
 	}
 
 	/// <summary>
@@ -122,7 +127,7 @@ public class PlayerPrefsAM
 
 	public static void SetFloat(string key, float value)
 	{
-		SetValue(key, value.ToString());
+		SetValue(key, value.ToString(CultureInfo.InvariantCulture));
 	}
 
 	public static float GetFloat(string key)
@@ -170,7 +175,10 @@ public class PlayerPrefsAM
 	{
 		if(HasKey(key))
 		{
-			_hashtable.Remove(key);
+			lock(_lock)
+			{
+				_hashtable.Remove(key);
+			}
 		}
 	}
 
@@ -180,7 +188,10 @@ public class PlayerPrefsAM
 	public static void DeleteAll(string key)
 	{
 		Init();
-		_hashtable.Clear();
+		lock(_lock)
+		{
+			_hashtable.Clear();
+		}
 	}
 
 	private static string GetValue(string key)
@@ -190,13 +201,16 @@ public class PlayerPrefsAM
 
 	private static void SetValue(string key, string value)
 	{
-		if(HasKey(key))
+		lock(_lock)
 		{
-			_hashtable[key] = (object)value;
-		}
-		else
-		{
-			_hashtable.Add(key, value);
+			if(HasKey(key))
+			{
+				_hashtable[key] = (object)value;
+			}
+			else
+			{
+				_hashtable.Add(key, value);
+			}
 		}
 	}
 
