@@ -145,8 +145,11 @@ public class LevelAnalysisTests : IDisposable
 		GameObject first = GameObject.Find("RoundPoint_0ID"), second = GameObject.Find("RoundPoint_1ID"), corner = GameObject.Find("RoundPoint_24ID");
 		// The corner point leads nowhere; the second point is moved to 0.2 from the first.
 		Execute("set RoundPoint_24ID PointScript.connectedPoints", "set RoundPoint_1ID Transform.position -10,0.5,-9.8");
-		Manage("XMLManager", "deleteDeadends", "killDublicates");
+		Manage("XMLManager", "deleteDeadends", "killDublicates", "reassignPointsId");
 		Assert.Equal(23, GameObject.FindGameObjectsWithTag("RoundPoint").Length);
+		// The bots' list holds the points that stay, no removed one.
+		Assert.Equal(23, RoundPointsManager.roundPointList.Length);
+		Assert.DoesNotContain(RoundPointsManager.roundPointList, p => !p);
 		Assert.True(first);
 		Assert.False(second);
 		Assert.False(corner);

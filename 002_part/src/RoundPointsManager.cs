@@ -35,8 +35,13 @@ public class RoundPointsManager : MonoBehaviour {
 						_canBeDestroyed = false;
 						break;
 					}
+				// Destroy waits for the end of the frame; deactivating keeps the point out of the
+				// tag searches below.
 				if(_canBeDestroyed)
+				{
+					pointsObjects[i].active = false;
 					Destroy(pointsObjects[i]);
+				}
 			}
 			Debug.Break();
 		}
@@ -115,6 +120,7 @@ public class RoundPointsManager : MonoBehaviour {
 					float distanceBetweenFirstAndSecond = Vector3.Distance(firstPoint, secondPoint);
 					if(distanceBetweenFirstAndSecond <= killDublicatesDistance)
 					{
+						pointsObjects[j].active = false;
 						Destroy(pointsObjects[j]);
 						Debug.Log("Dist between " + i + " and " + j + " = " + distanceBetweenFirstAndSecond);
 					}
