@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -131,6 +132,35 @@ public class LanTests
 			Assert.True(Until(() => Network.connections.Length == 0));
 			Assert.Contains("In OnPlayerDisconnected player.ip=127.0.0.1", Game.Log);
 		});
+	}
+
+	/// <summary>A send buffer whose first Count keeps the sending thread inside the buffer's lock.</summary>
+	class HeldBuffer : ArrayList
+	{
+		public ManualResetEvent held = new ManualResetEvent(false);
+		int asked;
+		public override int Count { get { if (Interlocked.Increment(ref asked) == 1) { held.Set(); Thread.Sleep(Timeout.Infinite); } return base.Count; } }
+	}
+
+	[Fact]
+	public void AClientAddedWhileTheSendingThreadHoldsTheBufferLeavesTheBufferFree()
+	{
+		TCPSendThread.InitializeServer(NetworkOptions.emptyPortNumber + 5);
+		FieldInfo field = typeof(TCPSendThread).GetField("SendBuffer", BindingFlags.NonPublic | BindingFlags.Static);
+		HeldBuffer buffer = new HeldBuffer();
+		field.SetValue(null, buffer);
+		try
+		{
+			Assert.True(buffer.held.WaitOne(2000));
+			TCPSendThread.AddClientWithIp("127.0.0.1");
+			Assert.True(Monitor.TryEnter(buffer, 2000));
+			Monitor.Exit(buffer);
+		}
+		finally
+		{
+			field.SetValue(null, new ArrayList());
+			TCPSendThread.Disconnect();
+		}
 	}
 
 	[Fact]

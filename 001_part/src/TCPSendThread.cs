@@ -104,12 +104,13 @@ public class TCPSendThread
 	
 	public static void SendArray(ArrayList ar)
 	{
-		Monitor.Enter(SendBuffer);
-		foreach (SendInformation a in ar)
+		lock (SendBuffer)
 		{
-			SendBuffer.Add(a);
+			foreach (SendInformation a in ar)
+			{
+				SendBuffer.Add(a);
+			}
 		}
-		Monitor.Exit(SendBuffer);
 	}
 	
 	public static void Disconnect()
@@ -136,14 +137,15 @@ public class TCPSendThread
 			bool wasEmpty = true;
 			while (wasEmpty)
 			{
-				Monitor.Enter(SendBuffer);
-				if (SendBuffer.Count > 0)
+				lock (SendBuffer)
 				{
-					tempSendingBuffer = (ArrayList)SendBuffer.Clone();
-					SendBuffer.Clear();
-					wasEmpty = false;
+					if (SendBuffer.Count > 0)
+					{
+						tempSendingBuffer = (ArrayList)SendBuffer.Clone();
+						SendBuffer.Clear();
+						wasEmpty = false;
+					}
 				}
-				Monitor.Exit(SendBuffer);
 				// если не нашел что отправить - ждем
 				if (wasEmpty)
 				{
