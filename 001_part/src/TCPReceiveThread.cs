@@ -126,12 +126,13 @@ public class TCPReceiveThread
 				serverBuffer = serversUDP.Receive ( ref broadcastEP);
 				serverBufferArray = ByteArrayToArray(serverBuffer);
 				TCPSendThread.SendArray(serverBufferArray);
-				Monitor.Enter(LastReceived);
-				foreach (SendInformation curSendInf in serverBufferArray)
+				lock (LastReceived)
 				{
-					LastReceived.Add(curSendInf);
+					foreach (SendInformation curSendInf in serverBufferArray)
+					{
+						LastReceived.Add(curSendInf);
+					}
 				}
-				Monitor.Exit(LastReceived);
 				Thread.Sleep(sleepingInterval);
 			}
 		}
@@ -151,12 +152,13 @@ public class TCPReceiveThread
 			{
 				serverBuffer = clientsUDP.Receive( ref clientsEndPoint);
 				ArrayList serverBufferArray = ByteArrayToArray(serverBuffer);
-				Monitor.Enter(LastReceived);
-				foreach (SendInformation curSendInf in serverBufferArray)
+				lock (LastReceived)
 				{
-					LastReceived.Add(curSendInf);
+					foreach (SendInformation curSendInf in serverBufferArray)
+					{
+						LastReceived.Add(curSendInf);
+					}
 				}
-				Monitor.Exit(LastReceived);
 				Thread.Sleep(sleepingInterval);
 			}
 		}
