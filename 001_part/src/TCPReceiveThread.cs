@@ -136,7 +136,7 @@ public class TCPReceiveThread
 				Thread.Sleep(sleepingInterval);
 			}
 		}
-		catch (ThreadAbortException e)
+		catch (Exception e)
 		{
 			Debug.Log("Exception in start_receive_server: "+e.Message);
 		}
