@@ -156,6 +156,19 @@ public class LevelAnalysisTests : IDisposable
 	}
 
 	[Fact]
+	public void ARamTakesTheTeleportWhenItIsTheShorterWay()
+	{
+		Game.StartMatch("0 4 1 EASY_BOT 50 0");
+		// The medium arena's teleports join the grid's corners 0 and 4: from point 5, point 9 is 20 on foot and 10 by teleport.
+		PointScript[] points = RoundPointsManager.roundPointList;
+		AI bot = GameObject.FindWithTag("Enemy").GetComponent<AI>();
+		bot.currentClosestPoint = points[5];
+		((BaseAStarAlgorythm)UnityEngine.Object.FindObjectOfType(typeof(BaseAStarAlgorythm))).FindPathTo(
+			new BaseAStarRequest { AIComponent = bot, targetPos = points[9].transform.position, isTaran = true });
+		Assert.Equal(new[] { 5, 0, 9 }.Select(i => points[i].transform.position), bot.aStarAlgorythm.pathList.ToBuiltin(typeof(Vector3)) as Vector3[]);
+	}
+
+	[Fact]
 	public void AnUnlistedMatrixIsAnEmptyString()
 	{
 		Assert.Equal("", XMLManager.LoadXML("level_06s.xml"));

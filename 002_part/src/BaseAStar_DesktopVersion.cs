@@ -421,6 +421,7 @@ public class BaseAStarAlgorythm : MonoBehaviour
         {
             
             endPointID = FindClosestPointToPosition(currentRequest.targetPos, null);
+            distance = (float)((SaveDistances.Matrix[startPointID])[endPointID]);
 
             // The field must hold the single destination because the teleport search below reads
             // it.
