@@ -138,7 +138,7 @@ public class BaseAStarAlgorythm : MonoBehaviour
     {
         int resultID = 0;
         Vector3 curPointPos = new Vector3();
-        float bestDistance = DistanceIn2D(RoundPointsManager.roundPointList[resultID].transform.position, targetPos);
+        float bestDistance = Mathf.Infinity;
 
         for (int i = 0; i < RoundPointsManager.roundPointList.Length; i++)
         {
@@ -258,6 +258,14 @@ public class BaseAStarAlgorythm : MonoBehaviour
 
             currentEstimatedPoint = createdToQueue.Heap_Extract();//remove this points and show array without him
 
+            // The search stops when the destination is taken from the queue, not when it is first
+            // queued, so a shorter route found meanwhile still wins.
+            if (currentEstimatedPoint.ID == RoundPointsManager.roundPointList[destIndex].ID)
+            {
+                destWasFound = true;
+                break;
+            }
+
             isVisited[currentEstimatedPoint.ID] = true;
             notVisited[currentEstimatedPoint.ID] = false;
 
@@ -295,14 +303,6 @@ public class BaseAStarAlgorythm : MonoBehaviour
                         nextPoint.af = nextPoint.ag + nextPoint.ah;
                         notVisited[nextPoint.ID] = true;
                         createdToQueue.Heap_Insert(nextPoint);
-                        // The search stops as soon as the destination is first queued, not when it
-                        // is removed from the queue, so the route found may be longer than the
-                        // best one.
-                        if (nextPoint.ID == RoundPointsManager.roundPointList[destIndex].ID)
-                        {
-                            destWasFound = true;
-                            break;
-                        }
                     }
                 }
 
@@ -485,8 +485,8 @@ public class BaseAStarAlgorythm : MonoBehaviour
         {
             if (requestQueue.length > 0 && isWorking == false)
             {
-                // Pop takes the newest request first, so requests are served last in, first out.
-                BaseAStarRequest currentRequest = (BaseAStarRequest)requestQueue.Pop();
+                // Shift takes the oldest request first, so requests are served first in, first out.
+                BaseAStarRequest currentRequest = (BaseAStarRequest)requestQueue.Shift();
                 isWorking = true;
                 switch(currentRequest.type)
                 {
