@@ -58,6 +58,11 @@ namespace UnityEngine
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 	}
 
+	public class MissingReferenceException : SystemException
+	{
+		public MissingReferenceException(string message) : base(message) { }
+	}
+
 	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane }
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
@@ -119,6 +124,7 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type)
 		{
+			if (destroyed) throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
 			foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
 			return null;
 		}
