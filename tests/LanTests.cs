@@ -102,6 +102,26 @@ public class LanTests
 	}
 
 	[Fact]
+	public void ABotsTaranSearchAndAnAcidPoolPassOverADestroyedBall()
+	{
+		Hosted(() =>
+		{
+			Game.Tap("292 264");
+			Program.Wait(4);
+			GameObject[] bots = GameObject.FindGameObjectsWithTag("Enemy");
+			NetAI ai = bots[0].GetComponent<NetAI>();
+			bots[0].GetComponent<BallHealthSystem>().hasTaran = true;
+			ai.taranTarget = null;
+			// The ball stays in the team list until the list is next rebuilt.
+			UnityEngine.Object.DestroyImmediate(bots[1]);
+			ai.CanSeeTarget();
+			AcidScript acid = new GameObject("AcidPool").AddComponent<AcidScript>();
+			acid.Start();
+			acid.Update();
+		});
+	}
+
+	[Fact]
 	public void PositionsAndShotsGoThroughTheThreadsAndAreRelayedToTheClients()
 	{
 		Hosted(() =>

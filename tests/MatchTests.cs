@@ -23,6 +23,19 @@ public class MatchTests
 	}
 
 	[Fact]
+	public void ABotWithATaranPassesOverADestroyedTarget()
+	{
+		Game.StartMatch("0 1 2 EASY_BOT 50 0");
+		BallHealthSystem[] bots = Bots();
+		AI ai = bots[0].GetComponent<AI>();
+		bots[0].hasTaran = true;
+		ai.taranTarget = null;
+		Object.DestroyImmediate(bots[1].gameObject);
+		ai.CanSeeTarget();
+		Assert.True(ai.taranTarget == null || ai.taranTarget.CompareTag("Player"));
+	}
+
+	[Fact]
 	public void ABadStartLoadsNothing()
 	{
 		if (Application.loadedLevelName == null) Game.ToStartMenu();

@@ -46,9 +46,12 @@ public class AI : BaseAI
 					//find new target
 					foreach (Transform _target in _targetsObjects)
 					{
+						if(_target == null)
+						{
+							continue;
+						}
 						_targetHealth = (BallHealthSystem)_target.GetComponent(typeof(BallHealthSystem));
 						var _distLength= BaseAStarAlgorythm.DistanceIn2D(transform.position, _target.position);
-						// _target is dereferenced for GetComponent before this null check.
 						if((_target != transform) && (_target != null) && (_target.gameObject.active) 
 							&& (_targetHealth.bodyObject.active) && (_distLength < GamePlayOptions.taranSearchEnemyRadius) 
 							&& (_distLength < _minDist))

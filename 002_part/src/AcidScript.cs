@@ -38,6 +38,8 @@ public class AcidScript : MonoBehaviour
 		    NetworkManager NM = GameSingleton.NM;
 		    
 		    GameObject[] bots = NM.getTargetsObjectsForTeam(0);
+		    if( bots == null )
+		        bots = new GameObject[0];
 		    
 		    // The target list is taken once at Start, so balls that appear later are never
 		    // damaged.
@@ -46,7 +48,8 @@ public class AcidScript : MonoBehaviour
             for( int i = 0; i < bots.Length; i++ )
             {
                 GameObject bot = bots[i];
-                targetsObjects[i] = bot.transform;
+                if( bot != null )
+                    targetsObjects[i] = bot.transform;
             }
                 
 		}
@@ -67,7 +70,7 @@ public class AcidScript : MonoBehaviour
 		
 		for( int i = 0; i < targetsObjects.Length; i++ )
 		{
-		    if( !targetsObjects[i].gameObject.active )
+		    if( targetsObjects[i] == null || !targetsObjects[i].gameObject.active )
 		        continue;
 		        
 			BallHealthSystem bhs = (BallHealthSystem)targetsObjects[i].gameObject.GetComponent(typeof(BallHealthSystem));

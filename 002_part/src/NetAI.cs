@@ -43,6 +43,8 @@ public class NetAI : BaseAI
     	                
     	                foreach(GameObject ball in potentialTargets)
                         {
+                            if( ball == null )
+                                continue;
                             BallHealthSystem b = (BallHealthSystem)ball.GetComponent(typeof(BallHealthSystem));
                             
                             // Distance is measured on the ground plane, so height differences do
