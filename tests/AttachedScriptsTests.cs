@@ -162,6 +162,28 @@ public class AttachedScriptsTests
 	}
 
 	[Fact]
+	public void ThePauseButtonHidesTheTaggedGameInterfaceAndShowsThePauseOneAndResumeSwapsThemBack()
+	{
+		Game.StartMatch("0 1 0 EASY_BOT 3 120");
+		GameObject button = new GameObject("PauseButton2", typeof(GUITexture), typeof(PauseButtonScript)) { tag = "GamesGUI" };
+		button.transform.localScale = Vector3.zero;
+		button.guiTexture.pixelInset = new Rect(80, 180, 40, 40);
+		GameObject resume = new GameObject("Resume", typeof(GUIText), typeof(PauseItemScript)) { tag = "PauseGUI" };
+		resume.transform.position = new Vector3(0.8f, 0.6f, 0);
+		resume.transform.localScale = new Vector3(0.1f, 0.1f, 1);
+		resume.GetComponent<PauseItemScript>().action = "resume";
+		// The pause interface is hidden while the game runs.
+		PauseButtonScript.SetActiveRecursivelyForTag("PauseGUI", false);
+		Run("wait 0.1", "tap 100 200");
+		Assert.False(button.active);
+		Assert.True(resume.active);
+		Run("tap 384 192");
+		Assert.True(button.active);
+		Assert.False(resume.active);
+		Leave();
+	}
+
+	[Fact]
 	public void InputTestScriptsLogTheKeys()
 	{
 		Game.StartMatch("0 1 0 EASY_BOT 3 120");

@@ -1,19 +1,29 @@
 using UnityEngine;
 using UnityScript.Lang;
 using System;
+using System.Collections;
+using System.Linq;
 	
 [RequireComponent(typeof(GUITexture))]
 [System.Serializable]
 public class PauseButtonScript : MonoBehaviour{
 	private GUITexture gui; 
 	
+	// The objects that each tag's last deactivation hid, since the tag search finds only active ones.
+	private static Hashtable hidden = new Hashtable();
+	
 	/// <summary>
-	/// Deactivates or activates every GameObject tagged "GamesGUI" together with its children.
+	/// Deactivates or activates every GameObject tagged tagName together with its children.
 	/// </summary>
 	public static void SetActiveRecursivelyForTag(string tagName, bool activeFlag){
-		GameObject[] objects = GameObject.FindGameObjectsWithTag("GamesGUI");
+		GameObject[] objects = GameObject.FindGameObjectsWithTag(tagName);
+		if(activeFlag && hidden.ContainsKey(tagName))
+			objects = objects.Concat((GameObject[])hidden[tagName]).ToArray();
+		else if(!activeFlag)
+			hidden[tagName] = objects;
 		foreach (GameObject ua in objects)
-      		ua.SetActiveRecursively(activeFlag);
+			if(ua)
+      			ua.SetActiveRecursively(activeFlag);
 	}
  
 	public virtual void Start() {

@@ -22,7 +22,7 @@ public class PauseItemScript : MonoBehaviour{
 					ai = (AIManager)GameObject.Find("AIManager").GetComponent(typeof(AIManager));
 					ai.Pause_UnPause();
 					PauseButtonScript.SetActiveRecursivelyForTag("PauseGUI",false);
-					PauseButtonScript.SetActiveRecursivelyForTag("GameGUI", true);
+					PauseButtonScript.SetActiveRecursivelyForTag("GamesGUI", true);
 				}
 				else if(action=="exit")
 					Application.LoadLevel(0);
