@@ -103,9 +103,7 @@ public static partial class Scenes
 		Button(settings, ELEMENT_ID.PLAYER_OPTIONS_BUTTON, -150, 100);
 		Button(settings, ELEMENT_ID.BACK_BUTTON, -470, 220);
 
-		// PLAYER_MENU shares its number with LINK.
 		Transform player = Menu(menus, ELEMENT_ID.PLAYER_MENU);
-		player.name = "PLAYER_MENU";
 		Element<zaltaLinInput>(player, NO_ID, -200, -260, 400, 80).text = "";
 		// One icon for each ball of WarBallManager.
 		for (int i = 0; i < 10; i++) Element<zaltaLinRadioButtonWide>(player, ELEMENT_ID.PLAYER_ICON, -395 + 160 * (i % 5), -120 + 120 * (i / 5), 150, 100).value = i;

@@ -62,6 +62,6 @@ public enum ELEMENT_ID
     PURCHASED1 = 39,
     PURCHASED2 = 40,
     BACK_BUTTON = 37,
-    LINK = 150,
+    LINK = 151,
     TOTAL = 42
 }
