@@ -17,6 +17,20 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void SplashImagesFitTheScreen()
+	{
+		Game.ToStartMenu();
+		Application.LoadLevel("Splash");
+		Program.Wait(0.1f);
+		GUITexture splash = GameObject.Find("AndroidLoader").guiTexture;
+		// The vendor's 64x32 image is wider than the 480x320 screen, the developer's 32x32 narrower.
+		Assert.Equal(new Rect(-240, -120, 480, 240), splash.pixelInset);
+		Program.Wait(8.4f);
+		Assert.Equal(new Rect(-160, -160, 320, 320), splash.pixelInset);
+		Game.ToStartMenu();
+	}
+
+	[Fact]
 	public void OptionsAreKeptAndReadBack()
 	{
 		Game.ToStartMenu();

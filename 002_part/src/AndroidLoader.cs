@@ -193,9 +193,9 @@ public class AndroidLoader : MonoBehaviour
 		var _texAspect= ((1f) * (_currTex.width)) / _currTex.height;
 		float _width;
 		float _height;
-		// Fit the whole image on screen: a texture narrower than the screen fills the width, a
-		// wider one the height.
-		if(_texAspect < _aspect)
+		// Fit the whole image on screen: a texture wider than the screen fills the width, a
+		// narrower one the height.
+		if(_texAspect > _aspect)
 		{
 			_width = Screen.width;
 			_height = ((((1f) * (Screen.width)) / _currTex.width)) * (_currTex.height);
