@@ -31,6 +31,19 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void ATapOnTheListWhileItSnapsStartsTheLevelDrawnInTheCentre()
+	{
+		Game.ToStartMenu();
+		// Quick game, the next level, and before the list settles on it the centre item.
+		Game.Tap("240 265", "355 130");
+		Program.Wait(0.12f);
+		Game.Tap("355 180");
+		for (int i = 0; i < 100 && Application.loadedLevelName == "MainMenu"; i++) Program.Frame();
+		Assert.Equal("level_02s", Application.loadedLevelName);
+		Game.ToStartMenu();
+	}
+
+	[Fact]
 	public void OptionsAreKeptAndReadBack()
 	{
 		Game.ToStartMenu();

@@ -157,8 +157,9 @@ public class zaltaLinList : zaltaLinElement
             }
             else
             {
-                // Reports a selection as a non-negative index that includes elementOffset.
-                zaltaLinElement._manager.Click(base.elementID, (int) (this._value + this.elementOffset));
+                // Reports a selection as a non-negative index that includes elementOffset: the item drawn in
+                // the centre, the nearest one while the list is still moving.
+                zaltaLinElement._manager.Click(base.elementID, (int) (Mathf.Round(this._value) + this.elementOffset));
                 return;
             }
         }
