@@ -46,6 +46,8 @@ public class PlayTests
 		Game.StartMatch("0 1 1 EASY_BOT 50 0");
 		WeaponScript weapon = Weapon(Player());
 		Assert.Equal(1, weapon.weaponType);
+		// The weapon slots' sound, silent only while the HUD starts.
+		Assert.Equal(1, GameElements.@object.audio.volume);
 		Program.Execute("key RightArrow");
 		Assert.Equal(1, weapon.weaponType);
 		weapon.setHavingWeaponOfType(3);

@@ -267,9 +267,12 @@ public class GameElements : zaltaLinElement
 		SetArmor(0);
 		SetLeftBar(0, 0f);
 		SetRightBar(0, 0f);
-		// Volume is 0 while Reset runs SelectWeapon, so the click is not heard at start-up.
+		// Volume is 0 while Reset runs SelectWeapon, so the click is not heard at start-up; then it
+		// is restored for the weapon slots.
+		float volume = audio.volume;
 		audio.volume = 0;
 		Reset();
+		audio.volume = volume;
 	}
 	
 	public override zaltaLinElement Press(int fingerId, Vector2 position)
