@@ -19,6 +19,8 @@ public class GUIMeshTexture : MonoBehaviour {
 
 	public bool update;
 
+	private Mesh _mesh;
+
 	private void UpdateSettings()
 	{
 		// Rebuilding is opt-in through this flag, so the mesh is not replaced every frame unless
@@ -28,10 +30,11 @@ public class GUIMeshTexture : MonoBehaviour {
 
 		MeshFilter mf = (MeshFilter)GetComponent(typeof(MeshFilter));
 		Mesh mesh = mf.sharedMesh;
-		// A fresh mesh is created each rebuild instead of editing the shared one, so other objects
-		// using the old shared mesh are not touched.
-		mesh = new Mesh();
-		mf.sharedMesh = mesh;
+		// A fresh mesh is created at the first rebuild instead of editing the shared one, so other
+		// objects using the old shared mesh are not touched; later rebuilds reuse it.
+		if (!_mesh || mesh != _mesh)
+			mf.sharedMesh = _mesh = new Mesh();
+		mesh = _mesh;
 
 		Texture tex = renderer.sharedMaterial.mainTexture;
 

@@ -128,6 +128,9 @@ public partial class zaltaLinLabel : zaltaLinElement
         array[i*4 + 3] = new Vector3(rect.xMax*zaltaLinManager.PIXEL_SIZE, -rect.yMax*zaltaLinManager.PIXEL_SIZE,
             this._depth);
         array2[i*4] = (array2[i*4 + 1] = (array2[i*4 + 2] = (array2[i*4 + 3] = color)));
+        // A character outside the symbol set takes the space's cell.
+        if (num < 0)
+            num = this.symbols.IndexOf(' ');
         // Atlas cell from the glyph index: column num % _stringWidth, row num / _stringWidth.
         Vector2 vector =
             new Vector2((float) (num%this._stringWidth), Mathf.Floor(1*num/(float) this._stringWidth));
