@@ -108,9 +108,11 @@ public class AttachedScriptsTests
 		Run("tap 10 310");
 		Assert.Equal(Vector2.zero, Of<JoystickMove2>("GameSingleton").position);
 
-		// An aim pad fires on release.
+		// An aim pad fires on a quick release, and not on one after a long hold.
 		Run("add FadeManager GUITexture", "set FadeManager Transform.localScale 0,0,0", "set FadeManager GUITexture.pixelInset 360,192,120,120",
-			"add FadeManager JoystickRotate3", "set FadeManager JoystickRotate3.playerWeapon Weapon", "wait 0.1", "drag 400 250 460 300");
+			"add FadeManager JoystickRotate3", "set FadeManager JoystickRotate3.playerWeapon Weapon", "wait 0.1", "drag 400 250 460 300 hold", "wait 1", "tap 10 310");
+		Assert.Null(GameObject.Find("Shot"));
+		Run("drag 400 250 460 300");
 		Assert.Equal("WarBall", Of<CleanUp>("Shot").Emmiter.name);
 
 		Run("add RespawnScript GUITexture", "set RespawnScript Transform.localScale 0,0,0", "set RespawnScript GUITexture.pixelInset 200,250,40,40",

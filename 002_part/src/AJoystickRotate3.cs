@@ -100,8 +100,11 @@ public class JoystickRotate3 : MonoBehaviour
 						if (tapTimeWindow > 0) {
 							playerWeapon.StartCoroutine(playerWeapon.Shoot());					}
 						ResetJoystick();
-					} else 
+					} else {
 						setJoystickPosition(touch.position);
+						if (tapTimeWindow > 0)
+							tapTimeWindow -= Time.deltaTime;
+					}
 				}
 			}
 		}  
