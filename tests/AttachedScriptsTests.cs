@@ -44,6 +44,22 @@ public class AttachedScriptsTests
 		return Of<Camera>("GameManager");
 	}
 
+	static Touch Finger(int id, TouchPhase phase, float x, float y) { return new Touch { fingerId = id, phase = phase, position = new Vector2(x, y) }; }
+
+	/// <summary>One frame with these fingers down (none lifts every finger).</summary>
+	static void Fingers(params Touch[] touches)
+	{
+		Input.SetTouches(touches);
+		Program.Frame();
+	}
+
+	/// <summary>One finger down at the first point, moved a frame to each next point, and lifted.</summary>
+	static void Path(params float[] xy)
+	{
+		for (int i = 0; i < xy.Length; i += 2) Fingers(Finger(0, i == 0 ? TouchPhase.Began : TouchPhase.Moved, xy[i], xy[i + 1]));
+		Fingers();
+	}
+
 	/// <summary>Back to a fresh menu, without what a test attached, after its first frame.</summary>
 	static void Leave()
 	{
@@ -122,6 +138,24 @@ public class AttachedScriptsTests
 		Run("add WeaponsGUI JoystickMoveAccel", "call Input.acceleration 0.5,0.6,-0.6", "wait 0.1");
 		Run("call Input.acceleration 0,0,-1");
 		Assert.Equal(new Vector2(1.2f, -1), Of<JoystickMoveAccel>("WeaponsGUI").position);
+		Leave();
+	}
+
+	[Fact]
+	public void ThePolarAimPadTurnsWithTheBendOfTheDrag()
+	{
+		Game.StartMatch("0 1 0 EASY_BOT 3 120");
+		Run("add FadeManager GUITexture", "set FadeManager Transform.localScale 0,0,0", "set FadeManager GUITexture.pixelInset 360,192,120,120",
+			"add FadeManager JoystickRotatePolar", "wait 0.1");
+		JoystickRotatePolar pad = Of<JoystickRotatePolar>("FadeManager");
+		// Up and then up-left turns the aim, straight up at first, 45 degrees to the left; up and then up-right turns it back.
+		Path(400, 210, 400, 220, 390, 230);
+		Assert.Equal(new Vector2(-1, 1).normalized, pad.position);
+		Path(400, 210, 400, 220, 410, 230);
+		Assert.Equal(new Vector2(0, 1), pad.position);
+		// A straight line to the left does not turn it.
+		Path(420, 220, 410, 220, 400, 220);
+		Assert.Equal(new Vector2(0, 1), pad.position);
 		Leave();
 	}
 

@@ -241,7 +241,7 @@ public class JoystickRotatePolar : MonoBehaviour
 					        float alpha = GetPolarAngle(firstVector);
 					        float cosDeltaAlpha = 0.0f;
 					        
-					        if (alpha != 0)
+					        if (deltaVector != Vector2.zero)
 	                           cosDeltaAlpha = Vector2.Dot(firstVector, deltaVector) / 
 	                                                firstVector.magnitude / deltaVector.magnitude;
 	                        
@@ -250,9 +250,10 @@ public class JoystickRotatePolar : MonoBehaviour
 	                    // Near-collinear samples give |cos| of 1, or slightly over after rounding.
 	                    // Skipping them keeps Sqrt and Asin from returning NaN.
 	                    if(temp>0){
-	                        // The turn added is the sign of the cosine times acos(|cos|). For
-	                        // example, cos 0.5 adds π/3 ≈ 1.047 rad, and cos -0.5 subtracts it.
-	                        float sinDeltaAlpha = Mathf.Sign(cosDeltaAlpha)*Mathf.Sqrt(temp);
+	                        // The turn added is acos(|cos|), signed by the cross product of the two
+	                        // steps: a bend to the left adds it, a bend to the right subtracts it. For
+	                        // example, cos 0.5 turns by π/3 ≈ 1.047 rad.
+	                        float sinDeltaAlpha = Mathf.Sign(deltaVector.x*firstVector.y - deltaVector.y*firstVector.x)*Mathf.Sqrt(temp);
 	                        
 	                        Debug.Log("sinDeltaAlpha="+sinDeltaAlpha);
 	                        lastAngle += Mathf.Asin(sinDeltaAlpha);
