@@ -114,6 +114,23 @@ public class AttachedScriptsTests
 	}
 
 	[Fact]
+	public void TwoFingersClosingZoomOutTheOldMenusAndOpeningDoNot()
+	{
+		CameraActions actions = TwoViews();
+		Vector3 start = actions.transform.position;
+		Run("set JoinTransform CameraActions.FarPoint LookForServer");
+		Fingers(Finger(0, TouchPhase.Began, 200, 160), Finger(1, TouchPhase.Began, 280, 160));
+		Fingers(Finger(0, TouchPhase.Ended, 30, 30), Finger(1, TouchPhase.Ended, 400, 200));
+		Run("wait 2");
+		Assert.Equal(start, actions.transform.position);
+		Fingers(Finger(0, TouchPhase.Began, 100, 160), Finger(1, TouchPhase.Began, 380, 160));
+		Fingers(Finger(0, TouchPhase.Ended, 200, 160), Finger(1, TouchPhase.Ended, 280, 160));
+		Run("wait 2");
+		Assert.Equal(new Vector3(10, 0, 0), actions.transform.position);
+		Leave();
+	}
+
+	[Fact]
 	public void TouchControlsGiveTheirOutputShootAndSwitchWeapons()
 	{
 		Game.StartMatch("0 1 0 EASY_BOT 3 120");

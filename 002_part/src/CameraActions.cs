@@ -230,7 +230,7 @@ public class CameraActions : MonoBehaviour
 								touchesID[1] = -1;
 							}
 							
-							if(touchesID[0] == -1 && touchesID[0] == -1)
+							if(touchesID[0] == -1 && touchesID[1] == -1)
 							{
 								float dist = Vector2.Distance(startPositionsPair[0],startPositionsPair[1]);
 								float dist1 = Vector2.Distance(endPositionsPair[0],endPositionsPair[1]);
