@@ -127,6 +127,16 @@ public class AttachedScriptsTests
 		Fingers(Finger(0, TouchPhase.Ended, 200, 160), Finger(1, TouchPhase.Ended, 280, 160));
 		Run("wait 2");
 		Assert.Equal(new Vector3(10, 0, 0), actions.transform.position);
+
+		// The page grid: a pinch that closes until a finger lifts zooms out to the overview.
+		Camera camera = PageGrid(MainMenuCamera.MIN_CAMERA_SIZE);
+		Fingers(Finger(0, TouchPhase.Began, 140, 160));
+		Fingers(Finger(0, TouchPhase.Stationary, 140, 160), Finger(1, TouchPhase.Began, 340, 160));
+		Fingers(Finger(0, TouchPhase.Moved, 190, 160), Finger(1, TouchPhase.Moved, 290, 160));
+		Fingers(Finger(0, TouchPhase.Moved, 230, 160), Finger(1, TouchPhase.Ended, 300, 160));
+		Fingers();
+		Run("wait 1");
+		Assert.Equal(MainMenuCamera.MAX_CAMERA_SIZE, camera.orthographicSize);
 		Leave();
 	}
 

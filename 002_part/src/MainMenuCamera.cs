@@ -237,12 +237,11 @@ public class MainMenuCamera : MonoBehaviour
 						if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
 							zoomFinished = true;
 					}
-					// Runs once per touch, so a finished pinch switches to END_ZOOM inside this
-					// same loop.
-					var distanceFingers = (_position1 - _position2).magnitude;
-					if (zoomFinished) EndZoomCamera(distanceFingers);
-					else ZoomCamera(distanceFingers);
 				}
+				// Runs once both fingers' positions of this frame are in.
+				var distanceFingers = (_position1 - _position2).magnitude;
+				if (zoomFinished) EndZoomCamera(distanceFingers);
+				else ZoomCamera(distanceFingers);
 			}
 		}
 	}
