@@ -258,8 +258,10 @@ public class MainMenuCamera : MonoBehaviour
 			_zoomPosition.y = Mathf.Floor((position.y / SCREEN_HEIGHT) * 5 - 5 + 2) * SCREEN_HEIGHT * PIXEL_SIZE;
 
 			// Taps on empty grid cells are ignored and the view stays in the overview.
-			if( !container.GetPageFromCoord(_zoomPosition) )
+			if( !container.GetPageFromCoord(_zoomPosition) ) {
+				Reset();
 				return;
+			}
 
 			_targetZoom = MIN_CAMERA_SIZE;
 			var distanceFingers = MAX_CAMERA_SIZE - MIN_CAMERA_SIZE;
