@@ -41,6 +41,9 @@ public class BallRotateAnimation : MonoBehaviour
             newRight.z = -newForward.x;
             newRight.x = newForward.z;
 
+            // Straight up or down movement has no heading, so the current one is kept.
+            if (newRight == Vector3.zero)
+                newRight = transform.right;
             transform.right = newRight;
 
             currentAngle += rotSpeed * Time.deltaTime;
