@@ -119,6 +119,7 @@ public class AttachedScriptsTests
 		CameraActions actions = TwoViews();
 		Vector3 start = actions.transform.position;
 		Run("set JoinTransform CameraActions.FarPoint LookForServer");
+		// Two fingers that open and lift together leave the camera where it is; two that close send it to the far point.
 		Fingers(Finger(0, TouchPhase.Began, 200, 160), Finger(1, TouchPhase.Began, 280, 160));
 		Fingers(Finger(0, TouchPhase.Ended, 30, 30), Finger(1, TouchPhase.Ended, 400, 200));
 		Run("wait 2");
