@@ -122,6 +122,23 @@ public class LanTests
 	}
 
 	[Fact]
+	public void ABotReplacedByAnotherLeavesTheBallLists()
+	{
+		Hosted(() =>
+		{
+			Game.Tap("292 264");
+			Program.Wait(4);
+			NetworkManager manager = (NetworkManager)UnityEngine.Object.FindObjectOfType(typeof(NetworkManager));
+			UnityEngine.Object.Destroy(GameObject.FindWithTag("Enemy"));
+			GameObject bot = ((NetAIManager)UnityEngine.Object.FindObjectOfType(typeof(NetAIManager))).InstantiateNewEnemy();
+			Program.Frame();
+			manager.FindAllWarBalls();
+			Assert.Contains(bot, manager.warBalls);
+			Assert.True(manager.warBalls.All(b => b != null));
+		});
+	}
+
+	[Fact]
 	public void PositionsAndShotsGoThroughTheThreadsAndAreRelayedToTheClients()
 	{
 		Hosted(() =>

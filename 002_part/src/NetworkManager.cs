@@ -53,13 +53,13 @@ public class NetworkManager : MonoBehaviour
     public virtual void FindAllWarBalls()
     {
         GameObject[] ai = GameObject.FindGameObjectsWithTag("Enemy");
-        // The bot array is only replaced when the "Enemy" count changes; a same-size swap of bots
-        // keeps the old references.
+        // The bot array is only replaced when the "Enemy" count changes or one of its bots was
+        // destroyed.
         if (allBots == null)
         {
             allBots = (GameObject[])new UnityScript.Lang.Array((IEnumerable)ai).ToBuiltin(typeof(GameObject));
         }
-        else if (allBots.Length != ai.Length)
+        else if (allBots.Length != ai.Length || Array.Exists(allBots, bot => bot == null))
         {
             allBots = (GameObject[])new UnityScript.Lang.Array((IEnumerable)ai).ToBuiltin(typeof(GameObject));
         }
