@@ -139,6 +139,24 @@ public class LanTests
 	}
 
 	[Fact]
+	public void ChangingTargetsTakesTheNearestBallInTheChosenDirection()
+	{
+		Hosted(() =>
+		{
+			Game.Tap("292 264");
+			Program.Wait(4);
+			NetworkManager manager = (NetworkManager)UnityEngine.Object.FindObjectOfType(typeof(NetworkManager));
+			// The player far away; the bots at 0, 30, -30 and 90 degrees around the origin, the first one targeted.
+			GameObject[] bots = GameObject.FindGameObjectsWithTag("Enemy");
+			GameObject.FindWithTag("Player").transform.position = new Vector3(100, 0, 100);
+			int[] angles = { 0, 30, -30, 90 };
+			for (int i = 0; i < 4; i++) bots[i].transform.position = new Vector3(5 * Mathf.Cos(angles[i] * Mathf.Deg2Rad), 0, 5 * Mathf.Sin(angles[i] * Mathf.Deg2Rad));
+			Assert.Same(bots[1].transform, manager.findClosestNextPlayer(Vector3.zero, 20, bots[0].transform, true, 0));
+			Assert.Same(bots[2].transform, manager.findClosestNextPlayer(Vector3.zero, 20, bots[0].transform, false, 0));
+		});
+	}
+
+	[Fact]
 	public void PositionsAndShotsGoThroughTheThreadsAndAreRelayedToTheClients()
 	{
 		Hosted(() =>

@@ -41,6 +41,19 @@ public class PlayTests
 	}
 
 	[Fact]
+	public void ChangingTargetsTakesTheNearestBotInTheChosenDirection()
+	{
+		Game.StartMatch("0 1 4 EASY_BOT 50 0");
+		AIManager manager = (AIManager)Object.FindObjectOfType(typeof(AIManager));
+		// The bots at 0, 30, -30 and 90 degrees around the origin, the first one targeted.
+		GameObject[] bots = GameObject.FindGameObjectsWithTag("Enemy");
+		int[] angles = { 0, 30, -30, 90 };
+		for (int i = 0; i < 4; i++) bots[i].transform.position = new Vector3(5 * Mathf.Cos(angles[i] * Mathf.Deg2Rad), 0, 5 * Mathf.Sin(angles[i] * Mathf.Deg2Rad));
+		Assert.Same(bots[1].transform, manager.findClosestNextBot(Vector3.zero, 20, bots[0].transform, true, 0));
+		Assert.Same(bots[2].transform, manager.findClosestNextBot(Vector3.zero, 20, bots[0].transform, false, 0));
+	}
+
+	[Fact]
 	public void WeaponsSwitchOnlyToOwnedOnesAndAmmoStopsAtItsMaximum()
 	{
 		Game.StartMatch("0 1 1 EASY_BOT 50 0");

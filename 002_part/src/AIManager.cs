@@ -95,9 +95,9 @@ public class AIManager : BaseAIManager
 		foreach (Transform curTransform in targets){
 			vec = curTransform.position - pos;
 			var nextAngle = Mathf.Atan2(vec.z, vec.x);
-			if((isCW && nextAngle-curAngle < minAngle) || (!isCW && curAngle-nextAngle < minAngle)){
-				// Stores the signed angular step. A target on the wrong side gives a negative
-				// step, which then beats any positive one, so the last such target can win.
+			if((isCW && nextAngle-curAngle > 0 && nextAngle-curAngle < minAngle) || (!isCW && curAngle-nextAngle > 0 && curAngle-nextAngle < minAngle)){
+				// Stores the angular step in the chosen direction; a target on the wrong side is
+				// never taken.
 				minAngle = (!isCW ? -1 : 1)* (nextAngle - curAngle);
 				result = curTransform;
 			}

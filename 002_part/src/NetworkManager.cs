@@ -255,8 +255,8 @@ public class NetworkManager : MonoBehaviour
             relat = targ.position - pos;
             float newAngle = Mathf.Atan2(relat.z, relat.x);
 
-            if (isCW && newAngle - oldAngle < minAngle ||
-                !isCW && !(oldAngle - newAngle >= minAngle))
+            if (isCW && newAngle - oldAngle > 0 && newAngle - oldAngle < minAngle ||
+                !isCW && oldAngle - newAngle > 0 && !(oldAngle - newAngle >= minAngle))
             {
                 // Stores the signed difference so the comparison above keeps using a positive
                 // "distance" for the chosen direction.
