@@ -47,11 +47,11 @@ public class LanTests
 		Program.Wait(0.6f);
 	}
 
-	/// <summary>A deathmatch on the first arena for the player and 4 places, from the host list's call; LEAVE at the end, whatever happens.</summary>
-	static void Hosted(Action test)
+	/// <summary>A game on the first arena, by default a deathmatch for the player and 4 places, from the host list's call; LEAVE at the end, whatever happens.</summary>
+	static void Hosted(Action test, string game = "0 0 4 5 300")
 	{
 		Game.ToStartMenu();
-		Program.Execute("call GameManager.StartHostGame 0 0 4 5 300");
+		Program.Execute("call GameManager.StartHostGame " + game);
 		try
 		{
 			Assert.True(Until(() => Application.loadedLevelName == "level_01_nikNET"));
@@ -119,6 +119,24 @@ public class LanTests
 			acid.Start();
 			acid.Update();
 		});
+	}
+
+	[Fact]
+	public void TheServerTakesOnlyTheRedBotsThatTheClientsLeft()
+	{
+		Hosted(() =>
+		{
+			// 5 places and 2 clients: the clients get no bots, the server 2, and red lacks one beside the host's player.
+			TcpClient[] clients = { new TcpClient("127.0.0.1", 25001), new TcpClient("127.0.0.1", 25001) };
+			Assert.True(Until(() => Network.connections.Length == 2));
+			Game.Tap("292 264");
+			Program.Wait(4);
+			GameObject[] bots = GameObject.FindGameObjectsWithTag("Enemy");
+			Assert.Equal(2, bots.Length);
+			Assert.Equal(1, bots.Count(b => b.GetComponent<BallHealthSystem>().teamNumber == 1));
+			foreach (TcpClient client in clients) client.Close();
+			Assert.True(Until(() => Network.connections.Length == 0));
+		}, "1 0 4 5 300");
 	}
 
 	[Fact]

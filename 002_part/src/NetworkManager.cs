@@ -348,9 +348,8 @@ public class NetworkManager : MonoBehaviour
                 networkView.RPC("RPCInstantiateBots", player, botsOnPlayer, _redBots, _blueBots);
             }
 
-            // The server's share is checked against botsOnPlayer, not botsOnServer, and is given
-            // whatever red demand the clients left.
-            if (tempBotCount > botsOnPlayer)
+            // The server's share is given whatever red demand the clients left.
+            if (tempBotCount > botsOnServer)
             {
                 _redBots = botsOnServer;
                 _blueBots = 0;
