@@ -305,6 +305,18 @@ public class LanTests
 	}
 
 	[Fact]
+	public void AMenuItemTakesTheModeOfTheLastAnnouncement()
+	{
+		Game.ToStartMenu();
+		MenuItemScript item = new GameObject("Announced").AddComponent<MenuItemScript>();
+		item.setServerNameAndLevel(Announcement("level_01_nikNET", "Tester").Replace("DMGame", "DomGame"));
+		item.setServerNameAndLevel(Announcement("level_01_nikNET", "Tester").Replace("DMGame", "TeamGame"));
+		UnityEngine.Object.Destroy(item.gameObject);
+		Assert.False(item.isNetDominationGame);
+		Assert.True(item.isNetTeamDeathmatch);
+	}
+
+	[Fact]
 	public void ATapOnAListedGameJoinsIt()
 	{
 		// With no server the connection fails and the client goes back to the menu.

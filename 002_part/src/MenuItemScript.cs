@@ -56,11 +56,11 @@ public GameObject bonusPrefab;
 	    Debug.Log("In setServerNameAndLevel levelToLoad="+levelToLoad);
 	    
 	    curString = splittedArray[3];
-	    // Only the flag for the matching mode is set here; the other flag keeps any earlier value
-	    // unless the mode is neither.
+	    // Only the flag for the matching mode is set; the other is cleared.
 	    if(curString == "DomGame")
 	   	{
 	   		isNetDominationGame = true;
+	   		isNetTeamDeathmatch = false;
 	   		
 	   		curString = splittedArray[5];
 			// Field 5 is read as an integer even though DominationPoints is a float, so fractional
@@ -70,6 +70,7 @@ public GameObject bonusPrefab;
 	   	}
 	   	else if(curString == "TeamGame")
 	   	{
+	   		isNetDominationGame = false;
 	   		isNetTeamDeathmatch = true;
 	   		
 	   		curString = splittedArray[5];
