@@ -102,7 +102,7 @@ public class LanTests
 	}
 
 	[Fact]
-	public void ABotsTaranSearchAndAnAcidPoolPassOverADestroyedBall()
+	public void ABotsTaranSearchItsPartnersAndAnAcidPoolPassOverADestroyedBall()
 	{
 		Hosted(() =>
 		{
@@ -115,6 +115,7 @@ public class LanTests
 			// The ball stays in the team list until the list is next rebuilt.
 			UnityEngine.Object.DestroyImmediate(bots[1]);
 			ai.CanSeeTarget();
+			bots[0].GetComponent<NetInfoForDomination>().GetMyPartners();
 			AcidScript acid = new GameObject("AcidPool").AddComponent<AcidScript>();
 			acid.Start();
 			acid.Update();

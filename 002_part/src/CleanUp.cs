@@ -135,7 +135,8 @@ public class CleanUp : MonoBehaviour
             tmp = (Transform[]) new UnityScript.Lang.Array(targetsObjects.Length + 1).ToBuiltin(typeof(Transform));
             for (var i = 0; i < targetsObjects.Length; i++)
             {
-                tmp[i] = targetsObjects[i].transform;
+                if (targetsObjects[i] != null)
+                    tmp[i] = targetsObjects[i].transform;
             }
             tmp[targetsObjects.Length] = Emmiter;
             targetsTransforms = tmp;
@@ -249,7 +250,7 @@ public class CleanUp : MonoBehaviour
                             // min/max. Inactive balls are skipped.
                             foreach (var playerEnemy in targetsTransforms)
                             {
-                                if (playerEnemy.gameObject.active)
+                                if (playerEnemy != null && playerEnemy.gameObject.active)
                                 {
                                     var distanceFromExplosion = Vector3.Distance(playerEnemy.position, explosionCenter);
                                     float damage = 0;
@@ -290,7 +291,7 @@ public class CleanUp : MonoBehaviour
 
                             foreach (var playerEnemy in targetsTransforms)
                             {
-                                if (playerEnemy.gameObject.active)
+                                if (playerEnemy != null && playerEnemy.gameObject.active)
                                 {
                                     // Rocket splash has two steps: max damage inside
                                     // rocketSmallRadius and min damage out to rocketBigRadius.

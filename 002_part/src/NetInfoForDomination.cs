@@ -27,6 +27,8 @@ public class NetInfoForDomination : BaseInfoForDomination
         // Every team object must carry NetInfoForDomination, otherwise a null enters the list.
         for( int i = 0; i < allTeam.Length; i++ )
         {
+            if( allTeam[i] == null )
+                continue;
             NetInfoForDomination x = (NetInfoForDomination)allTeam[i].GetComponent(typeof(NetInfoForDomination));
             ua.Add(x);
         }
