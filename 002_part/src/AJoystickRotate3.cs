@@ -238,7 +238,6 @@ public class JoystickRotatePolar : MonoBehaviour
 	          Vector2 secondVector = firstInterpolatePoint-touch.position;
 	          Vector2 deltaVector = secondVector - firstVector;
 					        
-					        float alpha = GetPolarAngle(firstVector);
 					        float cosDeltaAlpha = 0.0f;
 					        
 					        if (deltaVector != Vector2.zero)
